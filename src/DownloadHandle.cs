@@ -1,0 +1,59 @@
+using System;
+using System.Threading.Tasks;
+
+using UnityEngine;
+
+public class DownloadHandle : MonoBehaviour
+{
+
+    public static DownloadHandle s_Instance;
+
+
+    /// <summary>
+    /// Lazily created accessor. The instance is built with new rather than AddComponent, so it is
+    /// not attached to any GameObject.
+    /// </summary>
+    public static DownloadHandle Instance
+    {
+        get
+        {
+            if (s_Instance == null)
+                s_Instance = new DownloadHandle();
+
+            return s_Instance;
+        }
+
+    }
+
+    public sysalix.Common.AsyncResourceLoader loader;
+
+
+   public async Task<System.Object>  StartAsyncResources(string _targetUrl , downloadType downloadType , sysalix.Common.AsyncResourceLoader.OnResourceDownloadedEventHandler OnDownloadCompleted)
+   {
+
+        // The completion handler is attached only when the loader is first created. Handlers
+        // passed on later calls are not subscribed.
+        if (loader == null)
+        {
+            loader = new sysalix.Common.AsyncResourceLoader();
+            loader.ResourceLoadingCompleted += OnDownloadCompleted;
+        }
+
+
+        switch (downloadType)
+        {
+            case downloadType.assetsBundle:
+                return await loader.LoadPrefab(_targetUrl);
+            case downloadType.texture2D:
+                return await loader.LoadTexture2D(_targetUrl);
+            case downloadType.handle:
+                return await loader.LoadHandle(_targetUrl);
+            case downloadType.audio:
+               return await loader.LoadAudio(_targetUrl, AudioType.WAV);
+            // Any other download type yields null without starting a download.
+            default:
+               return null;
+                 
+        }
+   }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class SceneBounds : MonoBehaviour
+{
+    public static SceneBounds Instance;
+    /// <summary>
+    /// The first instance wins; later copies still run but are not reachable through Instance.
+    /// </summary>
+    private void Awake()
+    {
+        if(Instance==null)
+        {
+            Instance = this;
+        }
+    }
+
+    [Header("Level Bounds")]
+    public Bounds _sceneBounds=new Bounds(Vector3.zero, Vector3.one*10);
+}
