@@ -65,6 +65,21 @@ public enum RewardType
 
     //好友助力
     FriendhelpReward,
+
+    //免费金币
+    FreeCoin,
+
+    //免费钻石
+    FreeDiamond,
+
+    //解锁家具
+    UnlockFurniture,
+
+    //结算双倍
+    Double,
+
+    //道具
+    Prop,
 }
 
 public enum InterstitialType
@@ -72,7 +87,14 @@ public enum InterstitialType
     none,
     //体力不足
     LessStrengthType,
+
+    //退出关卡
+    Exit,
 }
+
+public delegate void RewardHandle(RewardType rewardType);
+
+public delegate void InterstitialHandle(InterstitialType interstitialType);
 
 /// <summary>
 /// Passes ad SDK events on to static game events, tagged with the placement currently set.

@@ -5,6 +5,13 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
+public enum buttonType
+{
+    otherDefault,
+    findFailItem,
+    findSucItem
+}
+
 /// <summary>
 /// Button that plays a click sound and shrinks the pressed object to 0.85 while held, only when
 /// ButtonType is otherDefault.

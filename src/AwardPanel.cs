@@ -1,6 +1,13 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
+public enum AwardType
+{
+    Gold,
+    Diamond,
+    DoubleGold
+}
+
 /// <summary>
 /// 领取星星后的面板
 /// 

@@ -3,6 +3,14 @@ using System.Threading.Tasks;
 
 using UnityEngine;
 
+public enum downloadType
+{
+    assetsBundle,
+    texture2D,
+    handle,
+    audio
+}
+
 public class DownloadHandle : MonoBehaviour
 {
 

@@ -92,7 +92,7 @@ public class FurnitureData : MonoBehaviour
     /// </summary>
     /// <param name="_sprite">需要设置的贴图</param>
     /// <param name="b">是否播放动画</param>
-    public void SetFurniture(Sprite _sprite,bool b)
+    public void SetFurniture(Sprite _sprite,bool b = true)
     {
         // Skipped when the renderer has no sprite yet, so a blank prefab never gets a skin or a
         // saved name.

@@ -6,6 +6,13 @@ using UnityEngine.Events;
 
 
 
+public enum Purchase
+{
+    Gold,
+    AD,
+    Diamond
+}
+
 /// <summary>
 /// Acquire is read from JSON as text and turned into the Purchase enum after deserialization.
 /// </summary>

@@ -3,7 +3,6 @@ using UnityEngine;
 using Newtonsoft.Json;
 using System;
 using sysalix.Common;
-using sysalix.Common.AsyncResourceLoader;
 
 /// <summary>
 /// Loads one level's layout JSON, from the downloaded bundle when possible, otherwise from

@@ -3,7 +3,7 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 using Newtonsoft.Json;
-using imady.Common;
+using sysalix.Common;
 
 /// <summary>
 /// Loads the localized string table for the device language, falling back to English, then to
@@ -85,7 +85,7 @@ public class LanaguageManager : MonoBehaviour
         }
     }
 
-    private void OnDownloadCompleted(object sender, imady.Common.ResourceLoadCompletedEventArgs args) {
+    private void OnDownloadCompleted(object sender, sysalix.Common.ResourceLoadCompletedEventArgs args) {
         Debug.Log($"LanaguageManager :  Download completed." + args.ResourceName);
     }
 

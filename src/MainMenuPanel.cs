@@ -132,7 +132,7 @@ public class MainMenuPanel : BasePanel
     /// A null start transform skips that counter, so callers can animate any mix of gold, diamond
     /// and level.
     /// </summary>
-    public void AwardAimation(Transform startgold, Transform startDimond, Transform StartGrade)
+    public void AwardAimation(Transform startgold, Transform startDimond, Transform StartGrade = null)
     {
 
         if (startgold != null)

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Table;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

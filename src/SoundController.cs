@@ -16,6 +16,13 @@ public enum SoundKind{
   shopSlipBuy,
   targetClear,
   targetReach,
+  MainBackgroundMusic,
+  GameBackgroundMusic,
+  ClickEffect,
+  findOut,
+  findFailed,
+  Victory,
+  FurnitureReplace,
 }
 //声音路由
 public class SoundController : MonoBehaviour
