@@ -29,5 +29,8 @@ static class TestGame
 
     public static string Text(string path) => Find(path).GetComponent<UnityEngine.UI.Text>().text;
 
+    public static void Near(Vector3 expected, Vector3 actual) =>
+        Assert.True(Vector3.Distance(expected, actual) < 0.01f, $"expected {expected}, was {actual}");
+
     public static void NoExceptions() => Assert.Empty(EngineHost.Exceptions);
 }

@@ -112,10 +112,10 @@ namespace UnityEngine
         }
 
         /// <summary>Makes a built hierarchy live: Awake and OnEnable on each active object in order.</summary>
-        internal static void Activate(GameObject root)
+        internal static void Activate(params GameObject[] built)
         {
-            foreach (var o in Subtree(root)) o.isAsset = false;
-            foreach (var o in Subtree(root).ToArray())
+            foreach (var o in built.SelectMany(Subtree)) o.isAsset = false;
+            foreach (var o in built.SelectMany(Subtree).ToArray())
                 if (o.activeInHierarchy) foreach (var c in o.components.ToArray()) Wake(c);
         }
 
@@ -285,11 +285,9 @@ namespace UnityEngine
             var op = pendingSceneOperation;
             pendingScene = null;
             foreach (var root in roots.ToArray().Where(r => !r.keepOnLoad)) DestroyNow(root);
-            foreach (var root in Serializer.ReadScene(path))
-            {
-                AddRoot(root);
-                Activate(root);
-            }
+            var built = Serializer.ReadScene(path);
+            built.ForEach(AddRoot);
+            Activate(built.ToArray());
             if (op != null) op.done = true;
         }
     }
