@@ -8,8 +8,6 @@ public class TaskAndAchieventList : MonoBehaviour
     private void Awake()
     {
         List = transform.Find("View/List");
-        // Runs in Awake, so CreateHomeScence must already have filled TaskFurniture.
-        InitTaskList();
     }
 
     /// <summary>

@@ -27,14 +27,16 @@ public class TaskPanel : BasePanel
     public Sprite[] buttonSprite;
 
     /// <summary>
-    /// Looks up children by path under this panel; moving or renaming TaskUi/Back, TaskUi/Right or
-    /// TaskUi/Top/StarBg/Text in the prefab breaks these lookups.
+    /// Looks up children by path under this panel; moving or renaming TaskUi/Back, TaskUi/Right,
+    /// TaskUi/Top/StarBg/Text, TaskUi/Task or TaskUi/Achievement in the prefab breaks these lookups.
     /// </summary>
     private void Awake()
     {
         Back_Button = transform.Find("TaskUi/Back").GetComponent<Button>();
         Content = transform.Find("TaskUi/Right");
         Star_Text = transform.Find("TaskUi/Top/StarBg/Text").GetComponent<Text>();
+        Task_Button = transform.Find("TaskUi/Task").GetComponent<Button>();
+        Achievement_Button = transform.Find("TaskUi/Achievement").GetComponent<Button>();
         Back_Button.onClick.AddListener(Back);
     }
 

@@ -17,6 +17,23 @@ static class TestGame
         return dataPath;
     }
 
+    /// <summary>Starts past the first-run plot and guidance, with saved values and prefs set before.</summary>
+    public static string StartHome(Action<RabbitHomeData> setup = null, params string[] prefs)
+    {
+        var folder = Start();
+        PlayerPrefs.SetString("MainPlot", "true");
+        PlayerPrefs.SetString("MainGuidance", "true");
+        for (int i = 0; i < prefs.Length; i += 2) PlayerPrefs.SetString(prefs[i], prefs[i + 1]);
+        var home = new RabbitHomeData();
+        setup?.Invoke(home);
+        File.WriteAllText(Path.Combine(folder, "RabbitHome.txt"), JsonUtility.ToJson(home));
+        Start(folder);
+        ToMenu();
+        return folder;
+    }
+
+    public static T Top<T>() where T : BasePanel => Assert.IsType<T>(UIManager.Instance.panelStack.Peek());
+
     /// <summary>Runs until the main menu is up after the loading bar (and the offline downloads have failed).</summary>
     public static void ToMenu()
     {
