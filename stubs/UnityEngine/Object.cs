@@ -41,7 +41,8 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             var copy = Serializer.CloneHierarchy(source, map);
             copy.name = source.name + "(Clone)";
-            copy.transform.SetParent(parent, worldPositionStays);
+            if (parent == null) Engine.AddRoot(copy);
+            else copy.transform.SetParent(parent, worldPositionStays);
             Engine.Activate(copy);
             return map[original];
         }
