@@ -42,6 +42,7 @@ namespace UnityEngine
             var copy = Serializer.CloneHierarchy(source, map);
             copy.name = source.name + "(Clone)";
             copy.transform.SetParent(parent, worldPositionStays);
+            if (parent == null) Engine.AddRoot(copy);
             Engine.Activate(copy);
             return map[original];
         }
