@@ -130,8 +130,8 @@ public class SettingUI : MonoBehaviour
     public void OnMusicButton()
     {
         musicBtnToggle = !musicBtnToggle;
-        // Stored value is inverted: 0 means music on, 1 means off.
-        int switchMusic = musicBtnToggle ? 0 : 1;
+        // Stored as SoundController reads it: 1 means music on, 0 means off.
+        int switchMusic = musicBtnToggle ? 1 : 0;
         PlayerPrefs.SetInt(PlayerPrefsKeys.Music_on, switchMusic);
         PlayerPrefs.Save();
 
@@ -155,8 +155,8 @@ public class SettingUI : MonoBehaviour
         soundBtnToggle = !soundBtnToggle;
         SoundController.Instance.SoundEffectSwich(soundBtnToggle);
 
-        // Same inverted encoding as music: 0 saved when effects are on.
-        int switchSound = soundBtnToggle ? 0 : 1;
+        // Same encoding as music: 1 saved when effects are on.
+        int switchSound = soundBtnToggle ? 1 : 0;
         PlayerPrefs.SetInt(PlayerPrefsKeys.Sound_on, switchSound);
         PlayerPrefs.Save();
         if (switchSound > 0)
@@ -170,9 +170,9 @@ public class SettingUI : MonoBehaviour
     {
         vibrateBtnToggle = !vibrateBtnToggle;
 
-        // Vibrate is stored with the same 0 = on encoding but has no icon; refreshBtnUI(2) changes
+        // Vibrate is stored with the same 1 = on encoding but has no icon; refreshBtnUI(2) changes
         // nothing.
-        int switchVibrate = vibrateBtnToggle ? 0 : 1;
+        int switchVibrate = vibrateBtnToggle ? 1 : 0;
         PlayerPrefs.SetInt(PlayerPrefsKeys.Vibrate_on, switchVibrate);
         PlayerPrefs.Save();
 

@@ -232,9 +232,8 @@ public class TopUIController : MonoBehaviour, IRewardHandler
             {
                 if (newCoinNum > oldCoinNum)
                 {
-                    // Coins count up in steps of 10 per 0.1 s and may overshoot the target by up
-                    // to 9; the text keeps that overshoot.
-                    oldCoinNum += 10;
+                    // Coins count up in steps of 10 per 0.1 s, the last step stopping at the target.
+                    oldCoinNum = Math.Min(oldCoinNum + 10, newCoinNum);
                     Gold.text = oldCoinNum.ToString();
                     AddTime = 0;
                 }

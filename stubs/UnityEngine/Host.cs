@@ -107,9 +107,16 @@ namespace UnityEngine
 
         static string PathOf(GameObject g) => Engine.PathOf(g);
 
-        /// <summary>The last active object (the one drawn on top) whose path ends with this path.</summary>
-        public static GameObject Find(string path) =>
-            Engine.AllObjects().LastOrDefault(g => g.activeInHierarchy && (PathOf(g) == path || PathOf(g).EndsWith("/" + path)));
+        /// <summary>The last active object (the one drawn on top) whose path ends with this path; "PATH#N" is the N-th (from 0) of them.</summary>
+        public static GameObject Find(string path)
+        {
+            int hash = path.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(path.Substring(hash + 1), out var n))
+                return Engine.AllObjects().Where(g => Matches(g, path.Substring(0, hash))).ElementAtOrDefault(n);
+            return Engine.AllObjects().LastOrDefault(g => Matches(g, path));
+        }
+
+        static bool Matches(GameObject g, string path) => g.activeInHierarchy && (PathOf(g) == path || PathOf(g).EndsWith("/" + path));
 
         /// <summary>The screen point of an object: a UI object's rectangle centre, else its position through the main camera.</summary>
         public static Vector2 ScreenPoint(GameObject g)
