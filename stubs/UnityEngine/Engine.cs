@@ -200,7 +200,7 @@ namespace UnityEngine
             invokes.Add((owner, method, Time.time + time, repeat));
 
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
+            invokes.RemoveAll(i => i.owner == (object)owner && i.method == method);
 
         static void RunInvokes()
         {

@@ -232,13 +232,10 @@ namespace UnityEngine
             if (dragged != null && dragged != Handler<IPointerDownHandler>(hit))
                 Step(() => Execute<IPointerUpHandler>(hit, EventAt(hit, start), (h, d) => h.OnPointerUp(d)));
             const int steps = 10;
-            var last = start;
             for (int i = 0; i <= steps + 1; i++)
             {
                 var p = start + new Vector2(dx, dy) * Math.Min(i, steps) / steps;
                 var data = EventAt(hit, p);
-                data.delta = p - last;
-                last = p;
                 Input.mouse = p;
                 if (i == 0) Step(() => Execute<IBeginDragHandler>(hit, data, (h, d) => h.OnBeginDrag(d)));
                 else if (i <= steps) Step(() => Execute<IDragHandler>(hit, data, (h, d) => h.OnDrag(d)));
@@ -269,7 +266,7 @@ namespace UnityEngine
             var list = new List<Touch>();
             for (int i = 0; i < points.Length; i++)
             {
-                var t = new Touch { fingerId = i, position = points[i], phase = TouchPhase.Began };
+                var t = new Touch { position = points[i], phase = TouchPhase.Began };
                 if (i < old.Length)
                 {
                     t.deltaPosition = points[i] - old[i].position;
@@ -278,7 +275,7 @@ namespace UnityEngine
                 list.Add(t);
             }
             for (int i = points.Length; i < old.Length; i++)
-                list.Add(new Touch { fingerId = i, position = old[i].position, phase = TouchPhase.Ended });
+                list.Add(new Touch { position = old[i].position, phase = TouchPhase.Ended });
             Input.touchList = list.ToArray();
             if (points.Length > 0) { Input.mouse = points[0]; Input.down = old.Length == 0; Input.held = true; }
             else if (old.Length > 0) { Input.held = false; Input.up = true; }

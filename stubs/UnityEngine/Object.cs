@@ -80,7 +80,7 @@ namespace UnityEngine
         public Transform transform => (Transform)components[0];
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => !isAsset && !destroyed && activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
+        internal bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -139,7 +139,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the named method on every behaviour of this object that has it.</summary>
-        public void SendMessage(string methodName, object value)
+        internal void SendMessage(string methodName, object value)
         {
             foreach (var c in components.ToArray())
             {
@@ -155,12 +155,10 @@ namespace UnityEngine
         public GameObject gameObject => gameObjectValue;
         public Transform transform => gameObjectValue?.transform;
         public override string name { get => gameObjectValue?.name; set => gameObjectValue.name = value; }
-        public string tag => gameObjectValue.tag;
         public T GetComponent<T>() => gameObjectValue.GetComponent<T>();
         public Component GetComponent(Type type) => gameObjectValue.GetComponent(type);
         public T GetComponentInChildren<T>() => gameObjectValue.GetComponentInChildren<T>();
         public T GetComponentInParent<T>() => gameObjectValue.GetComponentInParent<T>();
-        public bool CompareTag(string t) => gameObjectValue.tag == t;
     }
 
     public class Behaviour : Component

@@ -13,9 +13,9 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        internal static float fixedDeltaTime { get; } = 0.02f;
         public static float timeScale { get; set; } = 1;
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
         internal static float fixedAccumulator;
 
         internal static void Reset() { time = 0; deltaTime = 0; frameCount = 0; fixedAccumulator = 0; timeScale = 1; }
@@ -32,7 +32,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
@@ -62,7 +61,7 @@ namespace UnityEngine
             var kept = new List<Touch>();
             foreach (var t in touchList)
                 if (t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
-                    kept.Add(new Touch { fingerId = t.fingerId, position = t.position, phase = TouchPhase.Stationary });
+                    kept.Add(new Touch { position = t.position, phase = TouchPhase.Stationary });
             touchList = kept.ToArray();
         }
     }
@@ -138,7 +137,6 @@ namespace UnityEngine
         internal static readonly List<string> lines = new List<string>();
         internal static readonly List<Exception> exceptions = new List<Exception>();
         public static void Log(object message) => Write(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Write("Warning: " + message);
         public static void LogError(object message) => Write("Error: " + message);
 
         public static void LogException(Exception exception, Object context = null)
@@ -159,7 +157,6 @@ namespace UnityEngine
         class Store
         {
             public Dictionary<string, int> ints = new Dictionary<string, int>();
-            public Dictionary<string, float> floats = new Dictionary<string, float>();
             public Dictionary<string, string> strings = new Dictionary<string, string>();
         }
 
@@ -177,7 +174,7 @@ namespace UnityEngine
         }
 
         internal static void Reset() => store = null;
-        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);
+        public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => Data.ints.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.strings.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) { Remove(key); Data.ints[key] = value; Save(); }
@@ -187,7 +184,7 @@ namespace UnityEngine
 
         static void Remove(string key)
         {
-            Data.ints.Remove(key); Data.floats.Remove(key); Data.strings.Remove(key);
+            Data.ints.Remove(key); Data.strings.Remove(key);
         }
     }
 

@@ -80,8 +80,7 @@ namespace UnityEngine
 
     public class Rigidbody2D : Component
     {
-        public float mass = 1;
-        public Vector2 velocity;
+        [NonSerialized] Vector2 velocity;
         [NonSerialized] Vector2 force;
 
         public Vector2 position
@@ -94,7 +93,7 @@ namespace UnityEngine
 
         internal void Step(float dt)
         {
-            velocity += force / mass * dt;
+            velocity += force * dt;
             force = Vector2.zero;
             position += velocity * dt;
         }

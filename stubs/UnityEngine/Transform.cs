@@ -16,7 +16,6 @@ namespace UnityEngine
         [SerializeField] internal Vector3 localScaleValue = Vector3.one;
 
         public Vector3 localPosition { get => localPositionValue; set => localPositionValue = value; }
-        public Quaternion localRotation { get => localRotationValue; set => localRotationValue = value; }
         public Vector3 localScale { get => localScaleValue; set => localScaleValue = value; }
         public Vector3 localEulerAngles { get => localRotationValue.eulerAngles; set => localRotationValue = Quaternion.Euler(value); }
         public Quaternion rotation
@@ -25,7 +24,7 @@ namespace UnityEngine
             set => localRotationValue = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 lossyScale => parentValue == null ? localScaleValue : Vector3.Scale(parentValue.lossyScale, localScaleValue);
+        internal Vector3 lossyScale => parentValue == null ? localScaleValue : Vector3.Scale(parentValue.lossyScale, localScaleValue);
 
         public Vector3 position
         {
@@ -33,9 +32,9 @@ namespace UnityEngine
             set => localPositionValue = parentValue == null ? value : parentValue.InverseTransformPoint(value);
         }
 
-        public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+        internal Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             var s = lossyScale;
             var v = Quaternion.Inverse(rotation) * (p - position);
@@ -51,7 +50,6 @@ namespace UnityEngine
         public Transform parent { get => parentValue; set => SetParent(value, true); }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentValue == null ? 0 : parentValue.children.IndexOf(this);
         public void SetAsFirstSibling() => MoveSibling(0);
         public void SetAsLastSibling() => MoveSibling(parentValue == null ? 0 : parentValue.children.Count - 1);
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
@@ -113,7 +111,7 @@ namespace UnityEngine
         }
         public Vector2 sizeDelta { get => sizeDeltaValue; set => sizeDeltaValue = value; }
         public Vector2 pivot { get => pivotValue; set => pivotValue = value; }
-        public Rect rect => new Rect(-pivotValue.x * sizeDeltaValue.x, -pivotValue.y * sizeDeltaValue.y, sizeDeltaValue.x, sizeDeltaValue.y);
+        internal Rect rect => new Rect(-pivotValue.x * sizeDeltaValue.x, -pivotValue.y * sizeDeltaValue.y, sizeDeltaValue.x, sizeDeltaValue.y);
     }
 
     /// <summary>UI geometry on the screen-pixel UI space described above; cameras are not needed there.</summary>

@@ -25,7 +25,6 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public Vector2 position;
-        public Vector2 delta;
         public Camera pressEventCamera;
         public RaycastResult pointerCurrentRaycast;
     }

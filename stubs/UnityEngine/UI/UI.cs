@@ -74,21 +74,20 @@ namespace UnityEngine.UI
     public class ScrollRect : MonoBehaviour
     {
         public RectTransform content;
-        public RectTransform viewport;
 
         /// <summary>0 puts the content's left edge at the view's left edge, 1 its right edge at the view's right edge.</summary>
         public float horizontalNormalizedPosition
         {
             get
             {
-                var view = viewport ?? (RectTransform)transform;
+                var view = (RectTransform)transform;
                 float range = content.sizeDelta.x - view.sizeDelta.x;
                 float left = content.localPosition.x - content.pivot.x * content.sizeDelta.x;
                 return range <= 0 ? 0 : (-view.pivot.x * view.sizeDelta.x - left) / range;
             }
             set
             {
-                var view = viewport ?? (RectTransform)transform;
+                var view = (RectTransform)transform;
                 float range = Math.Max(0, content.sizeDelta.x - view.sizeDelta.x);
                 float left = -view.pivot.x * view.sizeDelta.x - value * range;
                 content.anchoredPosition = new Vector2(left + content.pivot.x * content.sizeDelta.x, content.anchoredPosition.y);
