@@ -30,14 +30,7 @@ public class LevelTests
     }
 
     /// <summary>A new game at the menu, as a player who has seen every guidance.</summary>
-    static string ReturningPlayer()
-    {
-        var folder = TestGame.Start();
-        foreach (var key in new[] { "MainPlot", "MainGuidance", "GameGuidance" }) PlayerPrefs.SetString(key, "true");
-        TestGame.Start(folder);
-        TestGame.ToMenu();
-        return folder;
-    }
+    static string ReturningPlayer() => TestGame.StartHome(null, "GameGuidance", "true");
 
     /// <summary>A new game in the first level, with or without its guidance.</summary>
     static string StartLevel(bool guidance = false)

@@ -153,7 +153,7 @@ namespace DG.Tweening
         public static Sequence Sequence() => Add(new Sequence());
 
         public static Tweener<float> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>
-            Add(new Tweener<float>(null, getter, setter, endValue, duration, (a, b, e) => a + (b - a) * e));
+            ShortcutExtensions.Float(null, getter, setter, endValue, duration);
     }
 
     public static class TweenSettingsExtensions
@@ -167,7 +167,7 @@ namespace DG.Tweening
     /// <summary>The DO... shortcuts on Transform, RectTransform and the coloured components.</summary>
     public static class ShortcutExtensions
     {
-        static Tweener<float> Float(object target, DOGetter<float> get, DOSetter<float> set, float end, float duration) =>
+        internal static Tweener<float> Float(object target, DOGetter<float> get, DOSetter<float> set, float end, float duration) =>
             DOTween.Add(new Tweener<float>(target, get, set, end, duration, (a, b, e) => a + (b - a) * e));
 
         static Tweener<Vector3> Vector(object target, DOGetter<Vector3> get, DOSetter<Vector3> set, Vector3 end, float duration) =>

@@ -52,6 +52,10 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> AllObjects() => roots.ToArray().SelectMany(Subtree);
 
+        /// <summary>The game's script assemblies: those built against the stand-ins.</summary>
+        internal static IEnumerable<System.Reflection.Assembly> ScriptAssemblies() =>
+            AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == "Stubs"));
+
         internal static string PathOf(GameObject g) => g.transform.parent == null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name;
 
         internal static void KeepOnLoad(Object target)

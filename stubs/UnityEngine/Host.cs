@@ -17,7 +17,7 @@ namespace UnityEngine
     {
         public const float FrameTime = 1f / 60;
         static readonly Dictionary<FieldInfo, object> initialStatics = new Dictionary<FieldInfo, object>();
-        static GameObject pressed, pressTarget;
+        static GameObject pressTarget;
 
         /// <summary>Every line logged since the boot, and the exceptions among them.</summary>
         public static IReadOnlyList<string> Log => Debug.lines;
@@ -32,34 +32,41 @@ namespace UnityEngine
         public static void Boot(params string[] buildList)
         {
             Engine.Reset();
-            LoadScriptAssemblies();
+            ResetScriptStatics();
             Input.Reset();
             Application.Reset();
             PlayerPrefs.Reset();
             Debug.lines.Clear();
             Debug.exceptions.Clear();
-            pressed = pressTarget = null;
+            pressTarget = null;
             Engine.buildList = buildList.Select(p => Path.Combine(AppContext.BaseDirectory, p)).ToArray();
             Engine.pendingScene = Engine.buildList[0];
             Engine.Frame(0);
         }
 
-        /// <summary>Loads the script assemblies beside the program and resets their static fields.</summary>
-        static void LoadScriptAssemblies()
+        /// <summary>
+        /// Puts the script assemblies' static fields back to their first values; the first boot loads the
+        /// assemblies beside the program and takes those values.
+        /// </summary>
+        static void ResetScriptStatics()
         {
+            if (initialStatics.Count > 0)
+            {
+                foreach (var kv in initialStatics) kv.Key.SetValue(null, kv.Value);
+                return;
+            }
             foreach (var dll in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
             {
                 try
                 {
                     var name = AssemblyName.GetAssemblyName(dll);
-                    if (AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == name.Name)) continue;
-                    var a = System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyName(name);
+                    if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == name.Name))
+                        System.Runtime.Loader.AssemblyLoadContext.Default.LoadFromAssemblyName(name);
                 }
                 catch (BadImageFormatException) { }
                 catch (FileLoadException) { }
             }
-            var scripts = AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == "Stubs"));
-            var types = scripts.SelectMany(a => a.GetTypes()).Where(t => !t.IsGenericTypeDefinition).ToList();
+            var types = Engine.ScriptAssemblies().SelectMany(a => a.GetTypes()).Where(t => !t.IsGenericTypeDefinition).ToList();
             foreach (var t in types.ToArray())
                 for (var b = t.BaseType; b != null; b = b.BaseType)
                     if (b.IsConstructedGenericType && !types.Contains(b)) types.Add(b);
@@ -67,10 +74,7 @@ namespace UnityEngine
             {
                 System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
                 foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
-                {
-                    if (initialStatics.TryGetValue(f, out var first)) f.SetValue(null, first);
-                    else initialStatics[f] = f.GetValue(null);
-                }
+                    initialStatics[f] = f.GetValue(null);
             }
         }
 
@@ -105,8 +109,6 @@ namespace UnityEngine
 
         // ---------- finding objects ----------
 
-        static string PathOf(GameObject g) => Engine.PathOf(g);
-
         /// <summary>The last active object (the one drawn on top) whose path ends with this path; "PATH#N" is the N-th (from 0) of them.</summary>
         public static GameObject Find(string path)
         {
@@ -116,7 +118,7 @@ namespace UnityEngine
             return Engine.AllObjects().LastOrDefault(g => Matches(g, path));
         }
 
-        static bool Matches(GameObject g, string path) => g.activeInHierarchy && (PathOf(g) == path || PathOf(g).EndsWith("/" + path));
+        static bool Matches(GameObject g, string path) => g.activeInHierarchy && (Engine.PathOf(g) == path || Engine.PathOf(g).EndsWith("/" + path));
 
         /// <summary>The screen point of an object: a UI object's rectangle centre, else its position through the main camera.</summary>
         public static Vector2 ScreenPoint(GameObject g)
@@ -179,18 +181,14 @@ namespace UnityEngine
             var point = ScreenPoint(target);
             var hit = HitAt(target, point);
             Input.mouse = point; Input.held = Input.down = true;
-            Engine.BeforeUpdate += Down;
-            Engine.Frame(FrameTime);
-            return true;
-
-            void Down()
+            Step(() =>
             {
-                Engine.BeforeUpdate -= Down;
                 pressTarget = hit;
-                pressed = Handler<IPointerDownHandler>(hit) ?? Handler<IPointerClickHandler>(hit);
-                if (EventSystem.current != null) EventSystem.current.currentSelectedGameObject = pressed;
+                if (EventSystem.current != null)
+                    EventSystem.current.currentSelectedGameObject = Handler<IPointerDownHandler>(hit) ?? Handler<IPointerClickHandler>(hit);
                 Execute<IPointerDownHandler>(hit, EventAt(hit, point), (h, d) => h.OnPointerDown(d));
-            }
+            });
+            return true;
         }
 
         /// <summary>Lifts the touch over the object: pointer up to what was pressed, and a click when it is the same object.</summary>
@@ -201,20 +199,16 @@ namespace UnityEngine
             var point = ScreenPoint(target);
             var hit = HitAt(target, point);
             Input.mouse = point; Input.held = false; Input.up = true;
-            Engine.BeforeUpdate += Up;
-            Engine.Frame(FrameTime);
-            return true;
-
-            void Up()
+            Step(() =>
             {
-                Engine.BeforeUpdate -= Up;
                 var data = EventAt(hit, point);
                 if (pressTarget != null) Execute<IPointerUpHandler>(pressTarget, data, (h, d) => h.OnPointerUp(d));
                 var clickHandler = Handler<IPointerClickHandler>(hit);
                 if (clickHandler != null && clickHandler == Handler<IPointerClickHandler>(pressTarget))
                     Execute<IPointerClickHandler>(hit, data, (h, d) => h.OnPointerClick(d));
-                pressed = pressTarget = null;
-            }
+                pressTarget = null;
+            });
+            return true;
         }
 
         public static bool Tap(string path) => Press(path) && Release(path);

@@ -33,7 +33,7 @@ namespace UnityEngine
             if (types == null)
             {
                 types = new Dictionary<string, Type>();
-                foreach (var a in AppDomain.CurrentDomain.GetAssemblies().Where(a => a == typeof(Object).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == "Stubs")))
+                foreach (var a in Engine.ScriptAssemblies().Append(typeof(Object).Assembly))
                     foreach (var t in a.GetTypes().Where(t => typeof(Object).IsAssignableFrom(t)))
                         types[t.Name] = t;
             }

@@ -21,14 +21,13 @@ namespace sysalix.Common
         public delegate void OnResourceDownloadedEventHandler(object sender, ResourceLoadCompletedEventArgs args);
         public event OnResourceDownloadedEventHandler ResourceLoadingCompleted;
         public float DownloadProgress { get; private set; } = -1;
-        static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
         async Task<byte[]> Download(string url)
         {
             DownloadProgress = 0;
             try
             {
-                using var response = await http.GetAsync(url, HttpCompletionOption.ResponseHeadersRead);
+                using var response = await UnityEngine.Networking.UnityWebRequest.http.GetAsync(url, HttpCompletionOption.ResponseHeadersRead);
                 response.EnsureSuccessStatusCode();
                 long total = response.Content.Headers.ContentLength ?? -1;
                 using var body = await response.Content.ReadAsStreamAsync();
