@@ -103,8 +103,7 @@ public class ComponentTests
     [Fact]
     public void GuidanceMaskLetsTapsThroughOnlyInsideTheHighlightedArea()
     {
-        TestGame.Start();
-        TestGame.ToMenu();
+        TestGame.StartHome();
         var clicked = new List<string>();
         RectTransform Make(string name, float x)
         {

@@ -15,6 +15,8 @@ public class HomePanelTests
         var folder = TestGame.Start();
         TestGame.ToMenu();
         Assert.Equal("欢迎来到兔子之家！", TestGame.Text("Dialogue/content/Text"));
+        EngineHost.Tap("GradeAndStar/Task");
+        Assert.IsType<MainMenuPanel>(UIManager.Instance.panelStack.Peek());
         EngineHost.Tap("Dialogue/Skip");
         Assert.False(Shown("GuidanceCanvas/Dialogue"));
         Assert.True(PlayerPrefs.HasKey("MainPlot"));
@@ -336,8 +338,7 @@ public class HomePanelTests
         TestGame.Top<LoadingPanel>();
 
         ui.PopPanel();
-        TestGame.Start();
-        TestGame.ToMenu();
+        TestGame.StartHome();
         UIManager.Instance.PushPanel(UIPanelType.Exit);
         var canvas = GameObject.Find("Canvas");
         EngineHost.Tap("ExitUI/Exit_Button");

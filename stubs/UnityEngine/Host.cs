@@ -149,18 +149,29 @@ namespace UnityEngine
                 if (!(c is Behaviour b) || b.isActiveAndEnabled) Engine.Call(() => call(c, data), c as Object);
         }
 
-        /// <summary>A full-screen overlay with a raycast filter that takes the point (a guidance mask) catches the touch instead.</summary>
+        /// <summary>A full-screen overlay catches the touch instead: one with a raycast filter that takes the point (a guidance mask),
+        /// or a plain raycast target drawn after the object (a dialogue's clear backdrop).</summary>
         static GameObject HitAt(GameObject target, Vector2 point)
         {
+            bool after = false;
             foreach (var g in Engine.AllObjects().Where(o => o.activeInHierarchy))
             {
+                after |= g == target;
                 var filters = g.components.OfType<ICanvasRaycastFilter>().ToArray();
                 var graphic = g.GetComponent<Graphic>();
-                if (filters.Length == 0 || graphic == null || !graphic.raycastTarget || !graphic.isActiveAndEnabled) continue;
+                if ((filters.Length == 0 && !(after && FullScreen(g))) || graphic == null || !graphic.raycastTarget || !graphic.isActiveAndEnabled) continue;
                 if (target.transform.IsChildOf(g.transform) || !RectTransformUtility.RectangleContainsScreenPoint((RectTransform)g.transform, point, null)) continue;
                 if (filters.All(f => f.IsRaycastLocationValid(point, null))) return g;
             }
             return target;
+        }
+
+        static bool FullScreen(GameObject g)
+        {
+            if (!(g.transform is RectTransform rt)) return false;
+            var r = rt.rect;
+            Vector3 min = rt.TransformPoint(new Vector3(r.x, r.y, 0)), max = rt.TransformPoint(new Vector3(r.x + r.width, r.y + r.height, 0));
+            return min.x <= 0 && min.y <= 0 && max.x >= Screen.width && max.y >= Screen.height;
         }
 
         static PointerEventData EventAt(GameObject hit, Vector2 point) =>
