@@ -380,8 +380,10 @@ public class LevelTests
         Assert.True(EngineHost.WaitUntil(() => EngineHost.Find("MainMenuPanel(Clone)") != null));
         Assert.False(sound.IsSoundEffect);
         PlayLevel();
+        EngineHost.Tap("Scraps/clock");
+        EngineHost.Wait(0.5f);
         EngineHost.Tap("Bottom/Exit");
-        EngineHost.Wait(0.1f);
+        EngineHost.Wait(3);
         Assert.Null(EngineHost.Find("Canvas/GameView"));
         TestGame.Find("MainMenuPanel(Clone)");
         TestGame.NoExceptions();

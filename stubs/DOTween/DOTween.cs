@@ -1,7 +1,8 @@
 // Stand-in for DG.Tweening (DOTween): tweens and sequences that run over game time each frame.
 // A tween takes its start value when it starts (after its delay), eases toward its end value,
-// loops (Restart or Yoyo, -1 for ever), is killed by DOKill on its target or when its target is
-// destroyed, and calls onComplete when it ends.
+// loops (Restart or Yoyo, -1 for ever), and calls onComplete when it ends. As in DOTween's safe mode,
+// it is killed without onComplete by DOKill on its target, when its target is destroyed or its setter
+// throws, and a Sequence is killed whole when it reaches a tween whose target is destroyed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -112,6 +113,7 @@ namespace DG.Tweening
             foreach (var (at, t) in items)
             {
                 if (t.killed || time < at + t.delay) continue;
+                if (t.target is UnityEngine.Object o && o == null) { killed = true; return; }
                 t.Goto(time - at - t.delay);
                 t.killed = time >= at + t.delay + t.duration;
             }
@@ -134,7 +136,8 @@ namespace DG.Tweening
                 if (t.target is UnityEngine.Object o && o == null) { Kill(t); continue; }
                 bool done = false;
                 try { done = t.Advance(Time.deltaTime); }
-                catch (Exception e) { Debug.LogException(e); done = true; }
+                catch (Exception e) { Debug.LogException(e); Kill(t); continue; }
+                if (t.killed) { Kill(t); continue; }
                 if (!done) continue;
                 Kill(t);
                 if (t.onComplete != null)
