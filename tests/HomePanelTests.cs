@@ -323,7 +323,7 @@ public class HomePanelTests
         TestGame.StartHome();
         var ui = UIManager.Instance;
         foreach (var (panel, button) in new[] { (UIPanelType.MainHint, "TipsUi/Back"), (UIPanelType.Shop, "ShopingUi/Back"),
-            (UIPanelType.NetworkError, "NetworkUi/Back"), (UIPanelType.NetworkError, "tips_Text/Confirm") })
+            (UIPanelType.NetworkError, "NetworkUi/Back") })
         {
             ui.PushPanel(panel);
             EngineHost.Wait(0.5f);

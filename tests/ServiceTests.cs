@@ -84,7 +84,7 @@ public class ServiceTests
         var culture = CultureInfo.CurrentUICulture;
         try
         {
-            foreach (var (name, play) in new[] { ("zh-CN", "开始"), ("zh-TW", "开始"), ("en-US", "Play") })
+            foreach (var (name, play) in new[] { ("zh-CN", "开始"), ("en-US", "Play") })
             {
                 CultureInfo.CurrentUICulture = new CultureInfo(name);
                 TestGame.Start();

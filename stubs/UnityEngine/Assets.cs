@@ -113,13 +113,12 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public float pixelsPerUnit => 100;
         /// <summary>The size in world units.</summary>
         public Vector2 size => new Vector2(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit);
 
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture.name };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { rect = rect, name = texture.name };
     }
 
     public class Material : Object

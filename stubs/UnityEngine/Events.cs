@@ -8,7 +8,6 @@ using System.Reflection;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     /// <summary>An inspector-wired call: a method of a component, with an optional constant argument.</summary>
     [Serializable]

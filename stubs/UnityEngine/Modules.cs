@@ -77,7 +77,7 @@ namespace UnityEngine.Networking
 
 namespace UnityEngine.Rendering
 {
-    public enum CompareFunction { Disabled, Never, Less, Equal, LessEqual, Greater, NotEqual, GreaterEqual, Always }
+    public enum CompareFunction { NotEqual = 6 }
 }
 
 namespace UnityEngine.U2D

@@ -76,7 +76,6 @@ namespace UnityEngine
             components.Add(t);
         }
 
-        public GameObject gameObject => this;
         public Transform transform => (Transform)components[0];
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => !isAsset && !destroyed && activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -156,7 +155,6 @@ namespace UnityEngine
         public Transform transform => gameObjectValue?.transform;
         public override string name { get => gameObjectValue?.name; set => gameObjectValue.name = value; }
         public T GetComponent<T>() => gameObjectValue.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObjectValue.GetComponent(type);
         public T GetComponentInChildren<T>() => gameObjectValue.GetComponentInChildren<T>();
         public T GetComponentInParent<T>() => gameObjectValue.GetComponentInParent<T>();
     }

@@ -66,7 +66,7 @@ namespace UnityEngine
         }
     }
 
-    public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41 }
+    public enum SystemLanguage { English = 10, ChineseSimplified = 40, ChineseTraditional = 41 }
 
     public static class Application
     {

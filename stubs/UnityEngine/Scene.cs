@@ -101,7 +101,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour { }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { MiddleCenter = 4 }
 
     public class GUIStyleState
     {

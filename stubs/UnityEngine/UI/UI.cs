@@ -51,7 +51,7 @@ namespace UnityEngine.UI
 
     public class Selectable : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler
     {
-        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        public enum Transition { None, ColorTint }
         public bool interactable = true;
         public Transition transition = Transition.ColorTint;
         public bool IsInteractable() => interactable;
@@ -98,7 +98,7 @@ namespace UnityEngine.UI
     [Serializable]
     public class RectOffset
     {
-        public int left, right, top, bottom;
+        public int left, right, top;
     }
 
     /// <summary>Places the active children in the group's rectangle every frame, as Unity's layout rebuild does.</summary>
