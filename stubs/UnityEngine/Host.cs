@@ -159,7 +159,8 @@ namespace UnityEngine
                 after |= g == target;
                 var filters = g.components.OfType<ICanvasRaycastFilter>().ToArray();
                 var graphic = g.GetComponent<Graphic>();
-                if ((filters.Length == 0 && !(after && FullScreen(g))) || graphic == null || !graphic.raycastTarget || !graphic.isActiveAndEnabled) continue;
+                if (graphic == null || !graphic.raycastTarget || !graphic.isActiveAndEnabled) continue;
+                if (filters.Length == 0 && !(after && FullScreen(g))) continue;
                 if (target.transform.IsChildOf(g.transform) || !RectTransformUtility.RectangleContainsScreenPoint((RectTransform)g.transform, point, null)) continue;
                 if (filters.All(f => f.IsRaycastLocationValid(point, null))) return g;
             }
