@@ -123,8 +123,10 @@ public class ADController : MonoBehaviour
     }
     void Start()
     {
-        // Subscribes in Start, so ADMananger.instance must exist before this object starts.
-        AdCallBcakHandle();
+        // Subscribes in Start, so ADMananger.instance must exist before this object starts. Only
+        // the kept instance subscribes, so a reloaded scene's copy adds no second set of handlers.
+        if (Instance == this)
+            AdCallBcakHandle();
     }
     void AdCallBcakHandle()
     {

@@ -28,12 +28,13 @@ public class BaseReward : MonoBehaviour, IRewardHandler
     public void ShowReward(RewardType rewardType)
     {
         ADController.Instance.SetRewardType(rewardType);
-        // Adds before checking availability; when no ad is available the handlers stay subscribed
-        // until a later ad ends.
-        ADController.RewardedCompletedCallBack += RewardVideoCompleted;
-        ADController.RewardedClosedCallBack += RewardVideoClosed;
+        // Subscribed only when an ad is shown, and once however often this is called.
         if (ADMananger.instance.IsAvailableRewardVideo())
         {
+            ADController.RewardedCompletedCallBack -= RewardVideoCompleted;
+            ADController.RewardedClosedCallBack -= RewardVideoClosed;
+            ADController.RewardedCompletedCallBack += RewardVideoCompleted;
+            ADController.RewardedClosedCallBack += RewardVideoClosed;
             ADMananger.instance.ShowRewardVideo(rewardType.ToString());
         }
         else

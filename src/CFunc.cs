@@ -451,9 +451,16 @@ public class CFunc
             }
             else
             {
-                // Escapes each UTF-16 unit as % plus unpadded uppercase hex: space → "%20",
-                // newline → "%A", 'é' → "%E9".
-                sb.Append("%" + System.Convert.ToString((int)str[i], 16).ToUpper());
+                // Escapes each UTF-8 byte as % plus two uppercase hex digits: space → "%20",
+                // newline → "%0A", 'é' → "%C3%A9"; a surrogate pair is taken as one character.
+                if (char.IsHighSurrogate(str[i]) && i + 1 < str.Length)
+                {
+                    howTo = str.Substring(i++, 2);
+                }
+                foreach (byte b in Encoding.UTF8.GetBytes(howTo))
+                {
+                    sb.Append("%" + b.ToString("X2"));
+                }
             }
         }
         return sb.ToString();

@@ -328,10 +328,10 @@ public class CameraMoveOut : MonoBehaviour
 
         if (_sceneBounds.size != Vector3.zero)
         {
-            // The offset is clamped with the camera-centre limits, not limits relative to the
-            // target.
-            CameraOffset.x= Mathf.Clamp(CameraOffset.x, _xMin, _xMax);
-            CameraOffset.y = Mathf.Clamp(CameraOffset.y, _yMin, _yMax);
+            // The limits are camera-centre positions, so the offset from the target is clamped to
+            // them less the target's position.
+            CameraOffset.x= Mathf.Clamp(CameraOffset.x, _xMin - Target.position.x, _xMax - Target.position.x);
+            CameraOffset.y = Mathf.Clamp(CameraOffset.y, _yMin - Target.position.y, _yMax - Target.position.y);
         }
 
 

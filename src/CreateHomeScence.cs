@@ -99,8 +99,8 @@ public class CreateHomeScence : YaSingleMono<CreateHomeScence>
                     isDefalut = false;
                     // Stars appear staggered: the first after 0.6 s, the second after 1.2 s.
                     HomeObjectDic[item.Value.taskItemChange].GetComponent<FurnitureData>().StarShow(index * 0.6f, item.Value.ConsumeStarNum);
-                    // TaskFurniture is reused in place; slots beyond the found count keep older
-                    // entries.
+                    // TaskFurniture is reused in place; slots beyond the found count are dropped
+                    // below.
                     if (TaskFurniture.Count <= (index - 1))
                     {
                         TaskFurniture.Add(item.Value);
@@ -121,6 +121,8 @@ public class CreateHomeScence : YaSingleMono<CreateHomeScence>
         {
             TaskFurniture.Clear();
         }
+        // Slots past the unfinished tasks found are dropped, so no finished task stays listed.
+        TaskFurniture.RemoveRange(index, TaskFurniture.Count - index);
     }
 
     /// <summary>

@@ -18,15 +18,15 @@ public class DownloadHandle : MonoBehaviour
 
 
     /// <summary>
-    /// Lazily created accessor. The instance is built with new rather than AddComponent, so it is
-    /// not attached to any GameObject.
+    /// Lazily created accessor. The instance is added to a GameObject of its own, since a
+    /// component made with new compares equal to null and would be made again on every access.
     /// </summary>
     public static DownloadHandle Instance
     {
         get
         {
             if (s_Instance == null)
-                s_Instance = new DownloadHandle();
+                s_Instance = new GameObject("DownloadHandle").AddComponent<DownloadHandle>();
 
             return s_Instance;
         }

@@ -143,15 +143,14 @@ public class FinishPanel : BaseReward
     /// </summary>
     public void ShowInterstitial(InterstitialType type)
     {
-        // The handler is subscribed on every call but removed only when an interstitial closes, so
-        // subscriptions can pile up on the calls that show no ad.
-        ADController.InterstitialClosedCallBack += InterstitialVideoCompleted;
         int num = PlayerPrefs.GetInt("inter_num", 0);
         num++;
         PlayerPrefs.SetInt("inter_num", num);
 
         if (num % 4 == 0)
         {
+            // Subscribed only when an ad is shown; its close removes the handler.
+            ADController.InterstitialClosedCallBack += InterstitialVideoCompleted;
             Debug.LogError("插屏");
             ADMananger.instance.ShowInterstitial();
         }

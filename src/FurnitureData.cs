@@ -57,14 +57,17 @@ public class FurnitureData : MonoBehaviour
         // The saved skin overrides the config default; the key uses defaultItemName so it survives
         // skin swaps.
         currentItemName = PlayerPrefs.GetString("furniture_"+ defaultItemName,furnitureItem.skinName) ;
-        // Uses a direct dictionary lookup, so a saved name that is not in FurnitureList throws
-        // here, before the null check below is reached.
+        // A saved name that is not in FurnitureList gives null, and the slot's own entry and skin
+        // are used instead.
         furnitureItem = HomeManager.Instance.GetFurnitureByName(currentItemName);
+        if (furnitureItem == null)
+        {
+            furnitureItem = _furnitureItem;
+            currentItemName = furnitureItem.skinName;
+        }
         // CanClick is copied over from the config entry for the slot, not from the swapped skin's
         // entry.
         furnitureItem.CanClick = _furnitureItem.CanClick;
-        if (furnitureItem == null)
-            furnitureItem = _furnitureItem;
 
         // The load path is imagePath plus the skin name, so ParsingContent must have run before
         // InitData.

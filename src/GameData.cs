@@ -169,9 +169,11 @@ public class GameData
     //清除所有数据
     public void ClearData()
     {
-        // Deletes every PlayerPrefs key, including the PlayerPrefsKeys settings. The in-memory
-        // dictionaries remain, so the next Save writes them back.
+        // Deletes every PlayerPrefs key, including the PlayerPrefsKeys settings, and empties the
+        // in-memory dictionaries, so the next Save writes none of the old records back.
         PlayerPrefs.DeleteAll();
+        _dictIntData.Clear();
+        _dictStrData.Clear();
     }
 
     public void SetBool(string key, bool value)

@@ -90,6 +90,9 @@ public class GiftPanel : BasePanel, IRewardHandler
     public override void OnExit()
     {
         base.OnExit();
+        // A pending ad no longer calls back into the closed panel.
+        ADController.RewardedCompletedCallBack -= RewardVideoCompleted;
+        ADController.RewardedClosedCallBack -= RewardVideoClosed;
         Destroy(gameObject);
     }
 
@@ -136,11 +139,13 @@ public class GiftPanel : BasePanel, IRewardHandler
     public void ShowReward(RewardType rewardType)
     {
         ADController.Instance.SetRewardType(rewardType);
-        ADController.RewardedCompletedCallBack += RewardVideoCompleted;
-        ADController.RewardedClosedCallBack += RewardVideoClosed;
-
+        // Subscribed only when an ad is shown, and once however often this is called.
         if (ADMananger.instance.IsAvailableRewardVideo())
         {
+            ADController.RewardedCompletedCallBack -= RewardVideoCompleted;
+            ADController.RewardedClosedCallBack -= RewardVideoClosed;
+            ADController.RewardedCompletedCallBack += RewardVideoCompleted;
+            ADController.RewardedClosedCallBack += RewardVideoClosed;
             ADMananger.instance.ShowRewardVideo(rewardType.ToString());
         }
         else

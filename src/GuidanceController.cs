@@ -40,8 +40,12 @@ public class GuidanceController : MonoBehaviour
     {
         if(content == "")
         {
-            // Nothing here shows Dialogue again, so later non-empty calls keep it hidden.
+            // An empty text hides Dialogue; the next call with text shows it again.
             transform.Find("Dialogue").gameObject.SetActive(false);
+        }
+        else
+        {
+            transform.Find("Dialogue").gameObject.SetActive(true);
         }
         scaleParam = 5f;
         Aperture.localScale = Vector3.one * 5f;

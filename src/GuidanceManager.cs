@@ -172,7 +172,7 @@ public class GuidanceManager : MonoBehaviour
         // This makes the third ring click-through so touches reach the highlighted control; Click
         // needs at least three entries.
         GuidanceController.Click[2].GetComponent<Image>().raycastTarget = false;
-        GuidanceController.ApertureGuidance(UIManager.Instance.panelStack.Pop().Guidance.GetComponent<RectTransform>(),s);
+        GuidanceController.ApertureGuidance(UIManager.Instance.panelStack.Peek().Guidance.GetComponent<RectTransform>(),s);
     }
     public void CloseGuidanceUI()
     {

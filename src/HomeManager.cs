@@ -260,8 +260,9 @@ public class HomeManager : MonoBehaviour
     /// <returns></returns>
     public FurnitureItemData GetFurnitureByName(string _furnitureName)
     {
-        // Throws KeyNotFoundException for an unknown name and never returns null.
-        return FurnitureList[_furnitureName];
+        // An unknown name gives null.
+        FurnitureList.TryGetValue(_furnitureName, out FurnitureItemData furnitureItemData);
+        return furnitureItemData;
     }
 
 

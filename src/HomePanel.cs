@@ -113,9 +113,9 @@ public class HomePanel : BasePanel, IRewardHandler
     /// </summary>
     public void Notarize()
     {
-        // furnitureReplace is only set by a saved match in InitViiew or by a click, so it can be
-        // null here.
-        if (furnitureReplace.IsUnlock)
+        // furnitureReplace is only set by a saved match in InitViiew or by a click; while it is
+        // null the furniture still shows its own skin, which is confirmed as it is.
+        if (furnitureReplace == null || furnitureReplace.IsUnlock)
         {
             furniture.GetComponent<SpriteRenderer>().material = material;
             // Commits the sprite currently previewed on the furniture, which is the last option
@@ -247,13 +247,13 @@ public class HomePanel : BasePanel, IRewardHandler
     public void ShowReward(RewardType rewardType)
     {
         ADController.Instance.SetRewardType(rewardType);
-        // Subscribing before checking availability means an unavailable ad keeps both handlers
-        // attached until the next close or completion.
-        ADController.RewardedCompletedCallBack += RewardVideoCompleted;
-        ADController.RewardedClosedCallBack += RewardVideoClosed;
-
+        // Subscribed only when an ad is shown, and once however often this is called.
         if (ADMananger.instance.IsAvailableRewardVideo())
         {
+            ADController.RewardedCompletedCallBack -= RewardVideoCompleted;
+            ADController.RewardedClosedCallBack -= RewardVideoClosed;
+            ADController.RewardedCompletedCallBack += RewardVideoCompleted;
+            ADController.RewardedClosedCallBack += RewardVideoClosed;
             ADMananger.instance.ShowRewardVideo(rewardType.ToString());
         }
         else

@@ -153,5 +153,6 @@ public class LevelItemData
         pos_y = data.ContainsKey("y") ? float.Parse(data["y"].ToString()) : 0;
         width = data.ContainsKey("width") ? float.Parse(data["width"].ToString()) : 0;
         height = data.ContainsKey("height") ? float.Parse(data["height"].ToString()) : 0;
+        orderLayer = layoutNum;
     }
 }

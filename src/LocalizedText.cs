@@ -18,9 +18,8 @@ public class LocalizedText : MonoBehaviour
 
     IEnumerator SetLocalized()
     {
-        // While nothing has been parsed, both counts are 0, so this wait passes immediately and
-        // the lookup may return missingTextString.
-        yield return new WaitUntil(()=>LanaguageManager.Instance.localizedText.Count >= LanaguageManager.Instance._listCount);
+        // Waits until the language table has been parsed, so the lookup sees every entry.
+        yield return new WaitUntil(()=>LanaguageManager.Instance.GetIsReady());
 
         if (!string.IsNullOrEmpty(key))
         {

@@ -33,8 +33,9 @@ public class MainAnimationPlay : YaSingleMono<MainAnimationPlay>
         float h =  SpineAnim.GetComponent<RectTransform>().sizeDelta.y;
         Vector2 vector = new Vector2(x, y + (h / 2));
         SpineAnim.transform.localPosition = vector;
-        // Every call adds one more Complete handler. Because the animation loops, Complete fires
-        // at the end of each loop.
+        // The handler is removed before it is added, so repeated calls keep one subscription.
+        // Because the animation loops, Complete fires at the end of each loop until it is hidden.
+        SpineAnim.AnimationState.Complete -= OnUpgradeAnimationComplete;
         SpineAnim.AnimationState.Complete += OnUpgradeAnimationComplete;
         SpineAnim.AnimationState.SetAnimation(0, "animation", true);
 
@@ -45,6 +46,7 @@ public class MainAnimationPlay : YaSingleMono<MainAnimationPlay>
         SpineAnim.gameObject.SetActive(true);
         Vector2 Place = MainCamera.WorldToScreenPoint(vector);
         SpineAnim.GetComponent<RectTransform>().anchoredPosition = new Vector2(Place.x - 540, Place.y - 1060);
+        SpineAnim.AnimationState.Complete -= OnReplaceAnimationComplete;
         SpineAnim.AnimationState.Complete += OnReplaceAnimationComplete;
         SpineAnim.AnimationState.SetAnimation(0, "animation", true);
     }
@@ -73,6 +75,9 @@ public class MainAnimationPlay : YaSingleMono<MainAnimationPlay>
     {
         CancelInvoke(nameof(CloseReplaceAnim));
         animator.gameObject.SetActive(false);
+        // Hiding the looping Spine animation stops its Complete events.
+        if (SpineAnim != null)
+            SpineAnim.gameObject.SetActive(false);
     }
     private void OnUpgradeAnimationComplete(TrackEntry trackEntry)
     {
@@ -88,7 +93,6 @@ public class MainAnimationPlay : YaSingleMono<MainAnimationPlay>
         // 判断是否是你期望的动画播放完毕
         if (trackEntry.Animation.Name == "animation")
         {
-            // Each completed loop pushes the MainMenu panel once per subscribed handler.
             UIManager.Instance.PushPanel(UIPanelType.MainMenu);
             StopAnimation();
         }

@@ -339,12 +339,13 @@ public class TopUIController : MonoBehaviour, IRewardHandler
     public void ShowReward(RewardType rewardType)
     {
         ADController.Instance.SetRewardType(rewardType);
-        // Handlers are subscribed before the availability check; when no ad is available they stay
-        // attached until a later completed or closed event.
-        ADController.RewardedCompletedCallBack += RewardVideoCompleted;
-        ADController.RewardedClosedCallBack += RewardVideoClosed;
+        // Subscribed only when an ad is shown, and once however often this is called.
         if (ADMananger.instance.IsAvailableRewardVideo())
         {
+            ADController.RewardedCompletedCallBack -= RewardVideoCompleted;
+            ADController.RewardedClosedCallBack -= RewardVideoClosed;
+            ADController.RewardedCompletedCallBack += RewardVideoCompleted;
+            ADController.RewardedClosedCallBack += RewardVideoClosed;
             ADMananger.instance.ShowRewardVideo(rewardType.ToString());
         }
         else

@@ -62,18 +62,18 @@ public class ComponentTests
     }
 
     [Fact]
-    public void TagMoveGoesToEachNewTapButNotAlongADrag()
+    public void TagMoveGoesToEachNewTapAtItsOwnDepthButNotAlongADrag()
     {
         TestGame.Start();
         TestGame.ToMenu();
         var tag = new GameObject("Tag").AddComponent<TagMove>();
-        var first = Camera.main.ScreenToWorldPoint(new Vector3(270, 480, 0));
+        var first = Camera.main.ScreenToWorldPoint(new Vector3(270, 480, 10));
         EngineHost.Touch(new Vector2(270, 480));
         EngineHost.Touch(new Vector2(900, 1700));
         TestGame.Near(first, tag.transform.position);
         EngineHost.Touch();
         TapAt(900, 1700);
-        TestGame.Near(Camera.main.ScreenToWorldPoint(new Vector3(900, 1700, 0)), tag.transform.position);
+        TestGame.Near(Camera.main.ScreenToWorldPoint(new Vector3(900, 1700, 10)), tag.transform.position);
     }
 
     [Fact]
@@ -101,7 +101,7 @@ public class ComponentTests
     }
 
     [Fact]
-    public void GuidanceMaskLetsTapsThroughOnlyInsideTheHighlightedArea()
+    public void GuidanceMaskLetsTapsThroughOnlyInsideTheHighlightedAreaAndALaterStepShowsItsTextOverTheMenu()
     {
         TestGame.StartHome();
         var clicked = new List<string>();
@@ -125,6 +125,11 @@ public class ComponentTests
         var mask = TestGame.Find("Guidance/Mask").GetComponent<ModifyBlockRaycast>();
         Assert.False(mask.IsRaycastLocationValid(new Vector2(320, 1040), null));
         Assert.True(mask.IsRaycastLocationValid(new Vector2(340, 960), null));
+
+        // A later step with text shows it, and the menu stays open under it.
+        GuidanceManager.Instance.MainScenesGuidance("next");
+        Assert.Equal("next", TestGame.Text("Guidance/Dialogue/Text"));
+        TestGame.Top<MainMenuPanel>();
         TestGame.NoExceptions();
     }
 
@@ -190,12 +195,16 @@ public class ComponentTests
         var sofa = TestGame.Find("Home/sofa").transform.position;
         var screen = play.MainCamera.WorldToScreenPoint(sofa);
         play.ReplaceFu(sofa);
+        play.ReplaceFu(sofa);
         var replace = TestGame.Find("MainAnimation/ReplaceAnim").GetComponent<RectTransform>();
         TestGame.Near(new Vector3(screen.x - 540, screen.y - 1060, 0), replace.anchoredPosition);
         EngineHost.Wait(1.4f);
         Assert.Empty(UIManager.Instance.panelStack);
         EngineHost.Wait(0.2f);
-        Assert.IsType<MainMenuPanel>(UIManager.Instance.panelStack.Peek());
+        Assert.IsType<MainMenuPanel>(Assert.Single(UIManager.Instance.panelStack));
+        Assert.Null(EngineHost.Find("MainAnimation/ReplaceAnim"));
+        EngineHost.Wait(2);
+        Assert.Single(UIManager.Instance.panelStack);
         TestGame.NoExceptions();
     }
 
@@ -315,6 +324,13 @@ public class ComponentTests
         Assert.Equal(3, camera.transform.position.y, 2);
         move.Restore();
         Assert.Equal(size, follow.MinimumZoom);
+
+        // Bounds away from the origin limit the drag around the target.
+        follow._sceneBounds = new Bounds(new Vector3(20, 0, 0), new Vector3(20, 40, 10));
+        follow.Target.position = new Vector3(20, 0, 0);
+        follow.CameraOffset = Vector3.zero;
+        Drag();
+        TestGame.Near(new Vector3(-1, -0.5f, 0), follow.CameraOffset);
         TestGame.NoExceptions();
     }
 

@@ -39,7 +39,7 @@ public class GameDataTests
     }
 
     [Fact]
-    public void ClearDataEmptiesThePrefsButTheNextSaveWritesTheRecordsBack()
+    public void ClearDataEmptiesThePrefsAndTheRecordsSoTheNextSaveWritesOnlyNewOnes()
     {
         TestGame.Start();
         GameData.Instance.SetInt("coins", 5);
@@ -47,8 +47,9 @@ public class GameDataTests
         GameData.Instance.ClearData();
         Assert.False(PlayerPrefs.HasKey("GameData"));
         Assert.False(PlayerPrefs.HasKey(PlayerPrefsKeys.Music_on));
+        Assert.Equal(0, GameData.Instance.GetInt("coins", 0));
         GameData.Instance.SetInt("gems", 1);
         string key = SystemInfo.deviceUniqueIdentifier.Substring(0, 8);
-        Assert.Equal("1|#|coins|#|5|*|1|#|gems|#|1", DecryptDes(PlayerPrefs.GetString("GameData"), key));
+        Assert.Equal("1|#|gems|#|1", DecryptDes(PlayerPrefs.GetString("GameData"), key));
     }
 }

@@ -177,7 +177,7 @@ public class HomePanelTests
     }
 
     [Fact]
-    public void FreeGiftsWithoutAnAdGrantNothing()
+    public void FreeGiftsWithoutAnAdGrantNothingThenAnAdGrantsOnceAndNotAfterThePanelCloses()
     {
         TestGame.StartHome();
         GiftPanel.num = 2;
@@ -189,6 +189,24 @@ public class HomePanelTests
         Assert.Contains("广告未准备好 ---- ", EngineHost.Log);
         Assert.Equal(0, HomeManager.Instance.GetGold());
         TestGame.Top<GiftPanel>();
+
+        Android.ADsManager.MakeRewardAdAvailable();
+        EngineHost.Tap("FreeGold/Get");
+        EngineHost.Wait(0.5f);
+        Assert.Equal(100, HomeManager.Instance.GetGold());
+        EngineHost.Tap("AwardUi/Back");
+        EngineHost.Wait(0.5f);
+
+        // Closed before its ad ends: the ad's end no longer reaches the panel.
+        EngineHost.Tap("TopUI/Goldencarrots");
+        var gift = TestGame.Top<GiftPanel>();
+        Android.ADsManager.MakeRewardAdAvailable();
+        gift.Award1();
+        gift.Back();
+        EngineHost.Wait(0.5f);
+        Assert.Equal(100, HomeManager.Instance.GetGold());
+        TestGame.Top<MainMenuPanel>();
+        TestGame.NoExceptions();
     }
 
     [Fact]
@@ -297,7 +315,7 @@ public class HomePanelTests
     public void PurchasesWithTooLittleMoneyShowTheirTipAndCancelPutsTheOldSkinBack()
     {
         TestGame.StartHome(h => h.Gold = 150, "IsUnlocksofa", "true", "furniture_sofa", "sofa_1", "Unlock_sofa_1", "true",
-            "IsUnlockbed", "true", "furniture_bed", "bed_1", "Unlock_bed_1", "true");
+            "IsUnlockbed", "true", "furniture_bed", "bed_1", "Unlock_bed_1", "true", "IsUnlocktable", "true");
         foreach (var (piece, option, tip) in new[] { ("sofa", "GoldPurchase", "金币不足!!"), ("bed", "DiamondPurchase", "钻石不足!!") })
         {
             EngineHost.Press("Home/" + piece);
@@ -314,6 +332,16 @@ public class HomePanelTests
             Assert.Equal(piece + "_1", Sprite("Home/" + piece));
             Assert.False(Shown("HomePanel(Clone)"));
         }
+
+        // No saved style and no option tapped: Notarize keeps the piece's own skin.
+        EngineHost.Press("Home/table");
+        EngineHost.Wait(2);
+        EngineHost.Release("Home/table");
+        EngineHost.Wait(0.5f);
+        EngineHost.Tap("Bottom/Notarize");
+        EngineHost.Wait(1);
+        Assert.Equal("table", Sprite("Home/table"));
+        TestGame.Top<MainMenuPanel>();
         TestGame.NoExceptions();
     }
 

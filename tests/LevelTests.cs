@@ -100,6 +100,7 @@ public class LevelTests
         Assert.Equal("apple", apple.GetComponent<Image>().sprite.name);
         Assert.Equal(new Vector2(120, 120), ((RectTransform)apple.transform).sizeDelta);
         Assert.Equal("backdrop", TestGame.Find("Scraps").transform.GetChild(0).name);
+        Assert.Equal(new[] { 13, 12, 11, 10, 9, 8 }, LoadLevelData.instance.levelDataDic.Values.Select(d => d.orderLayer));
         Assert.Equal(Strip1, TopUIController.instance.topScrapListObj.Select(o => o.GetComponent<TopScrapItem>().itemImage.sprite.name));
         Assert.Equal(new[] { "120", "7", "3", "2", "2" },
             new[] { "Gold/Num", "Diamond/Num", "Star/Num", "Grade/Num", "Prop/Num" }.Select(p => TestGame.Text("TopUI/" + p)));
@@ -285,6 +286,11 @@ public class LevelTests
         EngineHost.Wait(0.1f);
         Assert.Equal(0, HomeManager.Instance.rabbitHome.PropNum);
         Assert.Contains("Error: 道具广告", EngineHost.Log);
+        EngineHost.Tap("TopUI/Prop");
+        Android.ADsManager.MakeRewardAdAvailable();
+        EngineHost.Tap("TopUI/Prop");
+        EngineHost.Wait(0.1f);
+        Assert.Equal(1, HomeManager.Instance.rabbitHome.PropNum);
         TestGame.NoExceptions();
     }
 

@@ -88,8 +88,10 @@ public class ServiceTests
             {
                 CultureInfo.CurrentUICulture = new CultureInfo(name);
                 TestGame.Start();
+                var early = Localized("play");
                 TestGame.ToMenu();
                 Assert.Equal(play, TestGame.Text("Play/Text"));
+                Assert.Equal(play, early.text);
                 Assert.Contains("defaultConfigURL use English config ~~~", EngineHost.Log);
                 Assert.Contains(EngineHost.Log, l => l.StartsWith("Download failed: http://cdn.example/resource/lang/language_English.json"));
             }
@@ -112,7 +114,7 @@ public class ServiceTests
         new[] { "RewardedCompletedCallBack", "RewardedClosedCallBack" }.All(e => Handlers(e)?.GetInvocationList().Any(d => d.Target == target) == true);
 
     [Fact]
-    public void AdMessagesFireTheirOwnEventsAndARewardButtonStaysSubscribedUntilAnAdEnds()
+    public void AdMessagesFireTheirOwnEventsOnceAndARewardButtonIsSubscribedOnlyWhileItsAdRuns()
     {
         TestGame.Start();
         bool initialised = false;
@@ -157,25 +159,33 @@ public class ServiceTests
         callBack.ADCallback("INTERSTITIAL_CLOSE");
         Assert.Equal(new[] { "completed Double", "closed Double", "interstitial none" }, seen);
 
-        // No ad: the button logs it and stays subscribed; a close from a later ad unsubscribes it.
+        // The main scene's controller of a reload passes nothing on a second time.
+        UnityEngine.SceneManagement.SceneManager.LoadScene("main");
+        EngineHost.Wait(0.1f);
+        seen.Clear();
+        callBack.ADCallback("REWARD_COMPLETE");
+        Assert.Equal(new[] { "completed Double" }, seen);
+
+        // No ad: the button logs it and does not subscribe.
         seen.Clear();
         var waiting = new GameObject("Waiting").AddComponent<TestButton>();
         waiting.Click();
         Assert.Contains("广告未准备好 ---- ", EngineHost.Log);
         EngineHost.Wait(0.1f);
         Assert.Empty(seen);
-        Assert.True(Subscribed(waiting));
-        callBack.ADCallback("REWARD_CLOSE");
         Assert.False(Subscribed(waiting));
 
-        // An ad: the SDK opens, completes and closes it on the game loop; the button unsubscribes at completion.
+        // An ad: the SDK opens, completes and closes it on the game loop; the button, clicked twice, is subscribed
+        // once and unsubscribes at completion.
         seen.Clear();
+        Android.ADsManager.MakeRewardAdAvailable();
         Android.ADsManager.MakeRewardAdAvailable();
         var free = new GameObject("Free").AddComponent<TestButton>();
         free.Click();
-        Assert.True(Subscribed(free));
+        free.Click();
+        Assert.Single(Handlers("RewardedCompletedCallBack").GetInvocationList(), d => d.Target == free);
         EngineHost.Wait(0.1f);
-        Assert.Equal(new[] { "completed FreeCoin", "closed FreeCoin" }, seen);
+        Assert.Equal(new[] { "completed FreeCoin", "closed FreeCoin", "completed FreeCoin", "closed FreeCoin" }, seen);
         Assert.False(Subscribed(free));
         Assert.False(ADMananger.instance.IsAvailableRewardVideo());
         TestGame.NoExceptions();
@@ -224,6 +234,7 @@ public class ServiceTests
         Assert.Null(Await(handle.StartAsyncResources("http://cdn.example/resource/x.json", downloadType.handle, null)));
         Assert.Null(Await(Get("table.json", (downloadType)9)));
         Assert.Equal(5, server.Requests);
+        Assert.Same(handle.loader, DownloadHandle.Instance.loader);
 
         var bar = new GameObject("Bar").AddComponent<Image>();
         bar.fillAmount = 0;
@@ -294,7 +305,7 @@ public class ServiceTests
         Assert.Equal((12, 0), (CFunc.getLayerID("line12"), CFunc.getLayerID("blockx")));
         Assert.Equal("{}", CFunc.JsonFormat("{\r\n}"));
         Assert.Equal("900150983cd24fb0d6963f7d28e17f72", CFunc.CommonMD5("abc"));
-        Assert.Equal("a%20b%A%E9~", CFunc.WSQUrlEncode("a b\né~"));
+        Assert.Equal("a%20b%0A%C3%A9~%F0%9F%90%87", CFunc.WSQUrlEncode("a b\né~\U0001F407"));
         Assert.Equal((3, 2, 0), (CFunc.Get_EndNumber("ab12c3"), CFunc.Get_EndNumber("ab12c3", 2), CFunc.Get_EndNumber("abc")));
         var orange = CFunc.StrToColor("FF8000", 0.5f);
         Assert.Equal((1f, 0.502f, 0f, 0.5f), (orange.r, (float)Math.Round(orange.g, 3), orange.b, orange.a));

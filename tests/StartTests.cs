@@ -38,10 +38,11 @@ public class StartTests
     }
 
     [Fact]
-    public void HomeStandsAtItsPositionsWithSavedSkinsRubbishBoundsAndTheNextTwoTaskBadges()
+    public void HomeStandsAtItsPositionsWithSavedOrOwnSkinsRubbishBoundsAndTheNextTwoTasks()
     {
         var folder = TestGame.Start();
         PlayerPrefs.SetString("furniture_bed", "bed_2");
+        PlayerPrefs.SetString("furniture_table", "table_9");
         TestGame.Start(folder);
         TestGame.ToMenu();
         var sofa = TestGame.Find("Home/sofa");
@@ -49,6 +50,7 @@ public class StartTests
         TestGame.Near(new Vector3(-2.4f, -2.6f, 0), sofa.transform.position);
         Assert.Equal("sofa", sofa.GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal("bed_2", TestGame.Find("Home/bed").GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("table", TestGame.Find("Home/table").GetComponent<SpriteRenderer>().sprite.name);
         Assert.NotNull(TestGame.Find("Home/Rubbish/del_paper"));
         TestGame.Near(new Vector3(11, 19, 5), SceneBounds.Instance._sceneBounds.extents);
 
@@ -56,6 +58,10 @@ public class StartTests
         Assert.Equal("X3", TestGame.Find("bed/Star/Num").GetComponent<TMPro.TextMeshPro>().text);
         Assert.Null(EngineHost.Find("table/Star"));
         Assert.Equal(new[] { "sofa", "bed" }, CreateHomeScence.Instance.TaskFurniture.Select(t => t.taskItemChange));
+        PlayerPrefs.SetString("打扫客厅", "true");
+        PlayerPrefs.SetString("整理卧室", "true");
+        CreateHomeScence.Instance.InitTaskList();
+        Assert.Equal(new[] { "table" }, CreateHomeScence.Instance.TaskFurniture.Select(t => t.taskItemChange));
 
         var camera = TestGame.Find("Main Camera").GetComponent<Camera>();
         camera.GetComponent<CameraMoveOut>().CameraMove(new Vector3(-100, -100, 0));

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Object, GameObject and Component: destroyed objects compare equal to null,
+// Stand-in for UnityEngine.Object, GameObject and Component: destroyed objects, and components made
+// with new (on no GameObject), compare equal to null,
 // Destroy takes effect at the end of the frame, Instantiate deep-copies a hierarchy.
 using System;
 using System.Collections.Generic;
@@ -15,7 +16,8 @@ namespace UnityEngine
 
         public static bool operator ==(Object a, Object b)
         {
-            bool an = a is null || a.destroyed, bn = b is null || b.destroyed;
+            bool an = a is null || a.destroyed || a is Component { gameObjectValue: null };
+            bool bn = b is null || b.destroyed || b is Component { gameObjectValue: null };
             return an || bn ? an && bn : ReferenceEquals(a, b);
         }
 
