@@ -33,8 +33,9 @@ public static class BaseStaticAnim
         Sequence sequence = DOTween.Sequence();
         sequence.Append(target.DOLocalMoveY(_initPos, 0.2f));
         sequence.Append(target.DOScaleY(0.8f, 0.3f));
-        sequence.Join(target.DOScaleY(1.2f, 0.3f));
+        sequence.Join(target.DOScaleX(1.2f, 0.3f));
         sequence.Append(target.DOScaleY(1.0f, 0.3f));
+        sequence.Join(target.DOScaleX(1.0f, 0.3f));
         sequence.onComplete = () =>
         {
             Complete?.Invoke();

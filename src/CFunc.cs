@@ -318,11 +318,12 @@ public class CFunc
             }
             try
             {
-                // Copy errors are swallowed; the result only reports whether the source existed.
                 File.Copy(path, pathto, true);
             }
             catch
             {
+                // A failed copy reports false, as a missing source does.
+                return false;
             }
 
             return true;
@@ -357,7 +358,7 @@ public class CFunc
                 Directory.CreateDirectory(dir);
             }
             // Overwrites any existing file and writes UTF-8.
-            var sw = new StreamWriter(path);
+            using var sw = new StreamWriter(path);
             sw.Write(data);
             sw.Close();
         }
@@ -392,7 +393,7 @@ public class CFunc
         {
             try
             {
-                var sr = new StreamReader(path);
+                using var sr = new StreamReader(path);
                 var data = sr.ReadToEnd();
                 sr.Close();
                 return data;

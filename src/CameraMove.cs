@@ -121,13 +121,19 @@ public class CameraMove : MonoBehaviour
     public void VoluntarilyMove( Vector3 t , UnityAction complete = null)                      //相机跳转到角色位置
     {
         Complete = complete;
-        // The current orthographic size is stored so Restore can zoom back out to it.
-        CameraSize = GetComponent<Camera>().orthographicSize;
-        Camerapos = transform.position;
+        // The orthographic size before the first move is stored so Restore can zoom back out to
+        // it; a second move before Restore keeps it.
+        if (!isVoluntarily)
+        {
+            CameraSize = GetComponent<Camera>().orthographicSize;
+            Camerapos = transform.position;
+        }
+        isVoluntarily = true;
         GetComponent<CameraMoveOut>().MinimumZoom = 5;                        //放大
          GetComponent<CameraMoveOut>().CameraOffset = new Vector3(t.x, t.y, transform.position.z);
         // The completion callback fires after a fixed 0.25 s, independent of whether the smoothed
-        // move has finished.
+        // move has finished; a new move replaces a pending one and its callback.
+        CancelInvoke("MoveComplete");
         Invoke("MoveComplete", 0.25f);
       
     }
@@ -135,6 +141,7 @@ public class CameraMove : MonoBehaviour
 
     public void  Restore()
     {
+        isVoluntarily = false;
         GetComponent<CameraMoveOut>().MinimumZoom = CameraSize;
     }
 

@@ -68,6 +68,8 @@ public class CameraMoveOut : MonoBehaviour
     private float _shakeDecay;
     private float _shakeDuration;
     private float _currentZoom;
+    // SmoothDamp's zoom velocity, kept between frames.
+    private float currentCameraSpeedXFactor;
     private Camera _camera;
 
     /// <summary>
@@ -254,7 +256,6 @@ public class CameraMoveOut : MonoBehaviour
 
         float absSpeedX = Mathf.Abs(SpeedX);
         //调整命中相机变焦
-        float currentCameraSpeedXFactor = 0f;
 
         //计算摄像机的理想变焦值
         MinimumZoom = Mathf.Clamp(MinimumZoom, 5, MaximumZoom);

@@ -154,5 +154,10 @@ public abstract class DebugInfoDisplay : MonoBehaviour
     {
         //第一个参数是一个矩形 第二个参数是当前界面要显示的信息 第三个参数确定 文本样式
         GUI.Label(new Rect(0, 0, _startRect.width, _startRect.height), Value, _style);
+        // The whole window is the drag area while dragging is allowed.
+        if (_allowDrag)
+        {
+            GUI.DragWindow(new Rect(0, 0, Screen.width, Screen.height));
+        }
     }
 }

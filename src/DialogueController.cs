@@ -36,8 +36,10 @@ public class DialogueController : MonoBehaviour
         Content = Plot.Split('-');
         contentid = 0;
         gameObject.SetActive(true);
-        // The first line keeps whichever speaker layout was last shown, because only NextDialogue
-        // sets the layout.
+        // The first line, index 0, takes the RoleName layout, whatever the last plot ended on.
+        ContentBg.localEulerAngles = Vector3.zero;
+        transform.Find("content/RoleName").gameObject.SetActive(true);
+        transform.Find("content/PetRabbit").gameObject.SetActive(false);
         DialogueContent.StartEffect(Content[0]);
     }
     /// <summary>

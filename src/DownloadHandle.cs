@@ -39,13 +39,13 @@ public class DownloadHandle : MonoBehaviour
    public async Task<System.Object>  StartAsyncResources(string _targetUrl , downloadType downloadType , sysalix.Common.AsyncResourceLoader.OnResourceDownloadedEventHandler OnDownloadCompleted)
    {
 
-        // The completion handler is attached only when the loader is first created. Handlers
-        // passed on later calls are not subscribed.
+        // Each call's completion handler is attached once, so every caller hears of completions.
         if (loader == null)
         {
             loader = new sysalix.Common.AsyncResourceLoader();
-            loader.ResourceLoadingCompleted += OnDownloadCompleted;
         }
+        loader.ResourceLoadingCompleted -= OnDownloadCompleted;
+        loader.ResourceLoadingCompleted += OnDownloadCompleted;
 
 
         switch (downloadType)

@@ -39,6 +39,15 @@ public class DownloadProgress : MonoBehaviour
 
     }
 
+    void OnEnable()
+    {
+        // Subscribes again when enabled after OnDisable, so completion still fills the bar.
+        if (loader != null)
+        {
+            loader.ResourceLoadingCompleted += OnDownloadCompleted;
+        }
+    }
+
     void OnDisable()
     {
         if (loader != null)

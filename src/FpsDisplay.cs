@@ -60,7 +60,7 @@ public class FpsDisplay : DebugInfoDisplay
 	void GetAllVertsAndTris(GameObject obj)
 	{
 		MeshFilter mf = obj.GetComponent(typeof(MeshFilter)) as MeshFilter;
-		if(mf)
+		if(mf && mf.sharedMesh)
 		{
 			Debug.Log(obj.name);
 			tris += mf.sharedMesh.triangles.Length/3;
@@ -104,7 +104,7 @@ public class FpsDisplay : DebugInfoDisplay
             }
         
         //FPS的颜色
-        _currentColor = _accum / _frames >= 30 ? Color.green : (_accum / _frames > 10 ? Color.red : Color.yellow);
+        _currentColor = _accum / _frames >= 30 ? Color.green : (_accum / _frames > 10 ? Color.yellow : Color.red);
 
         //FPS重置
         _accum = 0;

@@ -116,11 +116,11 @@ public class FurnitureData : MonoBehaviour
                 }
                 else
                 {
-                    // Drops the item to the config y of the new skin, then hides the copy child
-                    // shown during the hold.
+                    // Drops the item to the config y of the new skin, which becomes its rest height,
+                    // then hides the copy child shown during the hold.
                     BaseStaticAnim.FurnitureDown(this.transform, furnitureItemDatas.localPostion.y, null);
                     this.transform.GetChild(0).gameObject.SetActive(false);
-                    initPos = this.transform.localPosition.y;
+                    initPos = furnitureItemDatas.localPostion.y;
                 }                
             }
         }
@@ -156,7 +156,7 @@ public class FurnitureData : MonoBehaviour
     {
         transform.GetChild(1).gameObject.SetActive(true);
         transform.GetChild(1).GetComponentInChildren<TextMeshPro>().text = "X"+Starnum.ToString();
-        transform.GetChild(1).GetComponent<SpriteRenderer>().DOKill();
+        transform.GetChild(1).GetChild(0).GetComponent<SpriteRenderer>().DOKill();
         // Both tweens loop forever; the DOKill calls stop any earlier tweens on the same targets
         // so repeat calls do not stack them.
         transform.GetChild(1).GetChild(0).GetComponent<SpriteRenderer>().DOColor(new Color(1,1,1,0.8f), 1.2f).SetDelay(0.6f).SetLoops(-1, LoopType.Yoyo);

@@ -131,6 +131,7 @@ public class GradePanel : BasePanel
         }
         else
         {
+            furniture = "";
             Award_Furniture.enabled = false;
             Award_Furniture.transform.parent.parent.gameObject.SetActive(false);
         }

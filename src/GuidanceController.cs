@@ -67,7 +67,9 @@ public class GuidanceController : MonoBehaviour
             Click[i].transform.DOKill(false);
             Click[i].GetComponent<Image>().DOKill(false);
 
+            // Scale and colour are reset, so the loops restart from the start of their fade.
             Click[i].transform.localScale = Vector3.one * 0.9f;
+            Click[i].GetComponent<Image>().color = Color.white;
             // With 1.2 s loops and 0.6·i s delays, rings start at 0, 0.6 and 1.2 s, keeping
             // neighbours half a cycle apart. Target scale is relative to the target's own
             // localScale.

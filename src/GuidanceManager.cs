@@ -176,9 +176,10 @@ public class GuidanceManager : MonoBehaviour
     }
     public void CloseGuidanceUI()
     {
-        // The guard means repeated calls after closing do not advance GuidanceNum again.
+        // The guard and its reset mean repeated calls after closing do not advance GuidanceNum again.
         if(IsShowGuidance)
         {
+            IsShowGuidance = false;
             GuidanceNum++;
             GuidanceController.gameObject.SetActive(false);
             PlayerPrefs.SetString("MainGuidance", "true");

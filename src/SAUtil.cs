@@ -80,7 +80,7 @@ public class SAUtil
             yield break;
         }
 
-        var requet = UnityWebRequestTexture.GetTexture(url);
+        using var requet = UnityWebRequestTexture.GetTexture(url);
         yield return requet.SendWebRequest();
         if (requet.isNetworkError || requet.isHttpError)
         {
@@ -130,7 +130,7 @@ public class SAUtil
             yield break;
         }
 
-        var requet = UnityWebRequestTexture.GetTexture(url);
+        using var requet = UnityWebRequestTexture.GetTexture(url);
         yield return requet.SendWebRequest();
         if (requet.isNetworkError || requet.isHttpError)
         {

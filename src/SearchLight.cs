@@ -2,14 +2,21 @@ using UnityEngine;
 using UnityEngine.UI;
 public class SearchLight : Image
 {
+    private Material baseMaterial;
+    private Material material;
+
     public override Material materialForRendering
     {
         get
         {
             // NotEqual inverts a parent Mask's stencil test, so the image draws only outside the
-            // mask. A new material is created on every read.
-            Material material = new Material(base.materialForRendering);
-            material.SetInt("_StencilComp", (int)UnityEngine.Rendering.CompareFunction.NotEqual);
+            // mask. A new material is created only when the base material changes.
+            if (material == null || baseMaterial != base.materialForRendering)
+            {
+                baseMaterial = base.materialForRendering;
+                material = new Material(baseMaterial);
+                material.SetInt("_StencilComp", (int)UnityEngine.Rendering.CompareFunction.NotEqual);
+            }
             return material;
         }
     }

@@ -33,10 +33,12 @@ public class SettingUI : MonoBehaviour
         
         parent.GetComponent<Image>().fillAmount = 0;
 
-        // The toggles are seeded from SoundController, so the first click flips the current state
-        // rather than a default.
+        // The toggles are seeded from SoundController and the prefs, so the first click flips the
+        // current state rather than a default.
         musicBtnToggle = SoundController.Instance.IsMusic;
         soundBtnToggle = SoundController.Instance.IsSoundEffect;
+        // Vibrate has no controller, so its toggle is seeded from the saved value (off if none).
+        vibrateBtnToggle = PlayerPrefs.GetInt(PlayerPrefsKeys.Vibrate_on, 0) > 0;
     }
 
     #region 按钮点击事件
@@ -66,9 +68,10 @@ public class SettingUI : MonoBehaviour
         show = true;
         gameObject.SetActive(show);
         settingButton.GetComponent<Image>().fillAmount = 0;
-        // Kills tweens still running on the parent transform before the fill tween is started.
+        // Kills tweens still running on the parent transform, the fill tween among them, before the
+        // fill tween is started.
         parent.DOKill();
-        DOTween.To(() => parent.GetComponent<Image>().fillAmount, y => parent.GetComponent<Image>().fillAmount = y, 1, 0.15f);
+        DOTween.To(() => parent.GetComponent<Image>().fillAmount, y => parent.GetComponent<Image>().fillAmount = y, 1, 0.15f).SetTarget(parent);
         for (int i = 0; i < moveObj.Length; i++)
         {
             // Only music (0) and sound (1) have an icon refresh; refreshBtnUI ignores any other
@@ -80,7 +83,7 @@ public class SettingUI : MonoBehaviour
             // Each option lands 80 units below the previous one: option 0 at button y - 80, option
             // 1 at y - 160, option 2 at y - 240.
             moveObj[i].DOLocalMoveY(settingButton.GetComponent<RectTransform>().anchoredPosition.y - 80 * (i + 1), 0.15f).SetEase(Ease.Linear);
-             moveObj[i].GetComponent<Image>().DOColor(new Color(255, 255, 255, 255), 0.15f);
+             moveObj[i].GetComponent<Image>().DOColor(new Color(1, 1, 1, 1), 0.15f);
 
         }
         
@@ -100,14 +103,14 @@ public class SettingUI : MonoBehaviour
         for (int i = 0; i < moveObj.Length; i++)
         {
             moveObj[i].DOLocalMoveY(settingButton.GetComponent<RectTransform>().anchoredPosition.y, 0.15f).SetEase(Ease.Linear);
-            moveObj[i].GetComponent<Image>().DOColor(new Color(255, 255, 255, 0), 0.15f);
+            moveObj[i].GetComponent<Image>().DOColor(new Color(1, 1, 1, 0), 0.15f);
             
             
         }
 
         // The fill shrinks while the options slide back; the object stays active until realHide is
         // called.
-        DOTween.To(() => parent.GetComponent<Image>().fillAmount, y => parent.GetComponent<Image>().fillAmount = y, 0, 0.15f);
+        DOTween.To(() => parent.GetComponent<Image>().fillAmount, y => parent.GetComponent<Image>().fillAmount = y, 0, 0.15f).SetTarget(parent);
     }
 
     public void realHide()

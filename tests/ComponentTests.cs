@@ -97,7 +97,7 @@ public class ComponentTests
         var material = light.materialForRendering;
         Assert.Equal((int)UnityEngine.Rendering.CompareFunction.NotEqual, material.GetInt("_StencilComp"));
         Assert.Equal(0, light.material.GetInt("_StencilComp"));
-        Assert.NotSame(material, light.materialForRendering);
+        Assert.Same(material, light.materialForRendering);
     }
 
     [Fact]
@@ -143,8 +143,8 @@ public class ComponentTests
         fps.DisplayOnGUI = true;
         EngineHost.Wait(0.5f);
         Assert.Equal(new[] { "示例工作室-2022.3.11-测试专用" }, EngineHost.GuiLabels);
-        // The first sample has no frames counted yet; the next, a second later, counts 60 a second.
-        Assert.Equal(Color.yellow, GUI.color);
+        // The first sample has no frames counted yet, the lowest rate; the next, a second later, counts 60 a second.
+        Assert.Equal(Color.red, GUI.color);
         EngineHost.Wait(0.5f);
         Assert.Equal(Color.green, GUI.color);
         TestGame.NoExceptions();

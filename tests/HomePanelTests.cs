@@ -304,6 +304,10 @@ public class HomePanelTests
         Assert.Equal(100, HomeManager.Instance.GetGold());
         Assert.Equal(y, TestGame.Find("Home/sofa").transform.position.y, 2);
         TestGame.Top<MainMenuPanel>();
+        // The piece's jelly on a tap comes back to the height it dropped to.
+        EngineHost.Tap("Home/sofa");
+        EngineHost.Wait(1);
+        Assert.Equal(y, TestGame.Find("Home/sofa").transform.position.y, 2);
 
         TestGame.Start(folder);
         TestGame.ToMenu();

@@ -32,7 +32,7 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         internal static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
         internal readonly string url;
@@ -47,6 +47,13 @@ namespace UnityEngine.Networking
         {
             response = http.GetAsync(url);
             return new UnityWebRequestAsyncOperation(this, response.ContinueWith(async t => data = await t.Result.Content.ReadAsByteArrayAsync(), TaskContinuationOptions.OnlyOnRanToCompletion).Unwrap());
+        }
+
+        /// <summary>Releases the response and its downloaded data.</summary>
+        public void Dispose()
+        {
+            if (response != null && response.IsCompletedSuccessfully) response.Result.Dispose();
+            data = null;
         }
     }
 

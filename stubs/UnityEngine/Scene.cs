@@ -1,6 +1,7 @@
 // Stand-ins for the scene's engine components: orthographic cameras, canvases, sprite renderers,
 // light 2D physics (collider bounds from the sprite, forces integrated each fixed step), the Animator
-// and immediate-mode GUI (labels drawn this frame are kept, the headless screen of OnGUI).
+// and immediate-mode GUI (labels drawn this frame are kept, the headless screen of OnGUI; a window
+// moves with a mouse drag begun on its DragWindow area).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -124,12 +125,28 @@ namespace UnityEngine
 
         internal static void BeginFrame() => labels.Clear();
 
-        /// <summary>Draws the window's contents now and gives its rectangle back (it is not dragged here).</summary>
+        static Rect? dragArea;
+        static int draggedWindow = -1;
+        static Vector2 dragFrom;
+
+        /// <summary>Draws the window's contents now and gives its rectangle back, moved with the mouse while
+        /// button 0, pressed on the area that its contents gave DragWindow, is held.</summary>
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
         {
+            dragArea = null;
             func(id);
+            var mouse = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+            if (dragArea is Rect area && Input.GetMouseButtonDown(0) && clientRect.Contains(mouse)
+                && new Rect(clientRect.x + area.x, clientRect.y + area.y, area.width, area.height).Contains(mouse))
+                (draggedWindow, dragFrom) = (id, mouse);
+            if (draggedWindow != id) return clientRect;
+            if (!Input.GetMouseButton(0)) { draggedWindow = -1; return clientRect; }
+            (clientRect.x, clientRect.y, dragFrom) = (clientRect.x + mouse.x - dragFrom.x, clientRect.y + mouse.y - dragFrom.y, mouse);
             return clientRect;
         }
+
+        /// <summary>Inside a window's contents: a press on this area (window coordinates) drags the window.</summary>
+        public static void DragWindow(Rect position) => dragArea = position;
 
         public static void Label(Rect position, string text, GUIStyle style) => labels.Add(text);
     }
