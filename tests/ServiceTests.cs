@@ -183,7 +183,7 @@ public class ServiceTests
         var free = new GameObject("Free").AddComponent<TestButton>();
         free.Click();
         free.Click();
-        Assert.Single(Handlers("RewardedCompletedCallBack").GetInvocationList(), d => d.Target == free);
+        Assert.Single(Handlers("RewardedCompletedCallBack").GetInvocationList(), d => d.Target == (object)free);
         EngineHost.Wait(0.1f);
         Assert.Equal(new[] { "completed FreeCoin", "closed FreeCoin", "completed FreeCoin", "closed FreeCoin" }, seen);
         Assert.False(Subscribed(free));
