@@ -11,9 +11,10 @@ public class SearchLight : Image
         {
             // NotEqual inverts a parent Mask's stencil test, so the image draws only outside the
             // mask. A new material is created only when the base material changes.
-            if (material == null || baseMaterial != base.materialForRendering)
+            Material current = base.materialForRendering;
+            if (material == null || baseMaterial != current)
             {
-                baseMaterial = base.materialForRendering;
+                baseMaterial = current;
                 material = new Material(baseMaterial);
                 material.SetInt("_StencilComp", (int)UnityEngine.Rendering.CompareFunction.NotEqual);
             }

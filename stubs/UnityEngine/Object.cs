@@ -16,10 +16,11 @@ namespace UnityEngine
 
         public static bool operator ==(Object a, Object b)
         {
-            bool an = a is null || a.destroyed || a is Component { gameObjectValue: null };
-            bool bn = b is null || b.destroyed || b is Component { gameObjectValue: null };
+            bool an = IsNull(a), bn = IsNull(b);
             return an || bn ? an && bn : ReferenceEquals(a, b);
         }
+
+        static bool IsNull(Object o) => o is null || o.destroyed || o is Component { gameObjectValue: null };
 
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !(o == null);
