@@ -243,7 +243,7 @@ public class ServiceTests
         server.Files["big.zip"] = new byte[200000];
         server.Released.Reset();
         var task = progress.StartAsyncResources(server.Url + "big.zip");
-        Assert.True(EngineHost.WaitUntil(() => bar.fillAmount > 0));
+        Assert.True(EngineHost.WaitUntil(() => bar.fillAmount >= 0.4f));
         EngineHost.Wait(0.2f);
         Assert.InRange(bar.fillAmount, 0.4f, 0.6f);
         Assert.Contains(EngineHost.Log, l => l.StartsWith("Downloading......") && l.EndsWith("%"));
@@ -282,7 +282,7 @@ public class ServiceTests
         host.StartCoroutine(SAUtil.RequestTexture(server.Url + "none.png", host, "shop"));
         var missing = new GameObject("Missing").AddComponent<Image>();
         host.StartCoroutine(SAUtil.RequestSprit(server.Url + "none.png", missing, "shop", null, () => done++));
-        Assert.True(EngineHost.WaitUntil(() => done == 3));
+        Assert.True(EngineHost.WaitUntil(() => done == 3 && EngineHost.Log.Count(l => l == "RequestTexture Error") == 2));
         EngineHost.Wait(0.1f);
         Assert.Null(host.texture);
         Assert.Null(missing.sprite);
