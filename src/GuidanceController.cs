@@ -38,15 +38,8 @@ public class GuidanceController : MonoBehaviour
     /// <param name="content"></param>
     public void ApertureGuidance(RectTransform vector, string content)
     {
-        if(content == "")
-        {
-            // An empty text hides Dialogue; the next call with text shows it again.
-            transform.Find("Dialogue").gameObject.SetActive(false);
-        }
-        else
-        {
-            transform.Find("Dialogue").gameObject.SetActive(true);
-        }
+        // An empty text hides Dialogue; the next call with text shows it again.
+        transform.Find("Dialogue").gameObject.SetActive(content != "");
         scaleParam = 5f;
         Aperture.localScale = Vector3.one * 5f;
         focusLocal = true;

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 public class SearchLight : Image
 {
     private Material baseMaterial;
-    private Material material;
+    private Material stencilMaterial;
 
     public override Material materialForRendering
     {
@@ -12,13 +12,13 @@ public class SearchLight : Image
             // NotEqual inverts a parent Mask's stencil test, so the image draws only outside the
             // mask. A new material is created only when the base material changes.
             Material current = base.materialForRendering;
-            if (material == null || baseMaterial != current)
+            if (stencilMaterial == null || baseMaterial != current)
             {
                 baseMaterial = current;
-                material = new Material(baseMaterial);
-                material.SetInt("_StencilComp", (int)UnityEngine.Rendering.CompareFunction.NotEqual);
+                stencilMaterial = new Material(baseMaterial);
+                stencilMaterial.SetInt("_StencilComp", (int)UnityEngine.Rendering.CompareFunction.NotEqual);
             }
-            return material;
+            return stencilMaterial;
         }
     }
 
