@@ -301,7 +301,7 @@ public class ADMananger : MonoBehaviour
     {
         switch (message)
         {
-            case "INIT_SUCCEED":
+            case INIT_SUCCEED:
                 // Records the init result. It is flipped back to false if INIT_FAIL arrives later.
                 isInitAdsSucceed = true;
                 if (onInitAdsSucceed != null)
@@ -310,7 +310,7 @@ public class ADMananger : MonoBehaviour
                 }
 
                 break;
-            case "INIT_FAIL":
+            case INIT_FAIL:
                 isInitAdsSucceed = false;
                 if (onInitAdsFailed != null)
                 {
@@ -318,115 +318,115 @@ public class ADMananger : MonoBehaviour
                 }
 
                 break;
-            case "SPLASH_REQUEST":
+            case SPLASH_REQUEST:
                 if (onSplashRequest != null)
                 {
                     onSplashRequest();
                 }
                 break;
-            case "SPLASH_LOADED":
+            case SPLASH_LOADED:
                 if (onSplashLoaded != null)
                 {
                     onSplashLoaded();
                 }
                 break;
-            case "SPLASH_FAILED":
+            case SPLASH_FAILED:
                 if (onSplashLoadedFailed != null)
                 {
                     onSplashLoadedFailed();
                 }
                 break;
-            case "SPLASH_IMPRESSION":
+            case SPLASH_IMPRESSION:
                 if (onSplashImpression != null)
                 {
                     onSplashImpression();
                 }
                 break;
-            case "BANNER_IMPRESSION":
+            case BANNER_IM:
                 if (onBannerImpression != null)
                 {
                     onBannerImpression();
                 }
                 break;
-            case "BANNER_FAILED":
+            case BANNER_FAILED:
                 if (onBannerLoadedFailed != null)
                 {
                     onBannerLoadedFailed();
                 }
                 break;
-            case "BANNER_CLICK":
+            case BANNER_CLICK:
                 if (onBannerClick != null)
                 {
                     onBannerClick();
                 }
                 break;
-            case "INTERSTITIAL_REQUESTING":
+            case INTERSTITIAL_REQUESTING:
                 if (onInterstitialRequest != null)
                 {
                     onInterstitialRequest();
                 }
                 break;
-            case "INTERSTITIAL_LOADED":
+            case INTERSTITIAL_LOADED:
                 if (onInterstitialLoaded != null)
                 {
                     onInterstitialLoaded();
                 }
                 break;
-            case "INTERSTITIAL_FAILED":
+            case INTERSTITIAL_FAILED:
                 if (onInterstitialLoadedFailed != null)
                 {
                     onInterstitialLoadedFailed();
                 }
                 break;
-            case "INTERSTITIAL_OPEN":
+            case INTERSTITIAL_OPEN:
                 if (onInterstitialOpen != null)
                 {
                     onInterstitialOpen();
                 }
                 break;
-            case "INTERSTITIAL_CLICK":
+            case INTERSTITIAL_CLICK:
                 if (onInterstitialClick != null)
                 {
                     onInterstitialClick();
                 }
                 break;
-            case "INTERSTITIAL_CLOSE":
+            case INTERSTITIAL_CLOSE:
                 if (onInterstitialClose != null)
                 {
                     onInterstitialClose();
                 }
                 break;
-            case "REWARD_REQUESTING":
+            case REWARD_REQUESTING:
                 if (onRewardRequest != null)
                 {
                     onRewardRequest();
                 }
                 break;
-            case "REWARD_LOADED":
+            case REWARD_LOADED:
                 if (onRewardLoaded != null)
                 {
                     onRewardLoaded();
                 }
                 break;
-            case "REWARD_FAILED":
+            case REWARD_FAILED:
                 if (onRewardLoadFialed != null)
                 {
                     onRewardLoadFialed();
                 }
                 break;
-            case "REWARD_OPEN":
+            case REWARD_OPEN:
                 if (onRewardOpen != null)
                 {
                     onRewardOpen();
                 }
                 break;
-            case "REWARD_PLAY_ERROR":
+            case REWARD_PLAY_ERROR:
                 if (onRewardPlayError != null)
                 {
                     onRewardPlayError();
                 }
                 break;
-            case "REWARD_CLICK":
+            case REWARD_CLICK:
                 if (onRewardClick != null)
                 {
                     onRewardClick();
@@ -434,13 +434,13 @@ public class ADMananger : MonoBehaviour
                 break;
             // A close event is reported as onRewardInterrupt. A full watch is signalled separately
             // by REWARD_COMPLETE, so a reward should be granted only on that event.
-            case "REWARD_CLOSE":
+            case REWARD_CLOSE:
                 if (onRewardInterrupt != null)
                 {
                     onRewardInterrupt();
                 }
                 break;
-            case "REWARD_COMPLETE":
+            case REWARD_COMPLETE:
                 if (onRewardComplete != null)
                 {
                     onRewardComplete();

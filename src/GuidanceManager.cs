@@ -77,7 +77,6 @@ public class GuidanceManager : MonoBehaviour
             CameraMove.IsMove = false;           //不允许移动
             IsShowGuidance = true;
             GuidanceNum = 1;
-            IsShowGuidance = true;
             // Needs at least two entries in GuidanceList.
             MainScenesGuidance(GuidanceList[GuidanceNum].Content);
         }
@@ -117,10 +116,9 @@ public class GuidanceManager : MonoBehaviour
         // Past the last entry, further calls do nothing.
         if(GuidanceNum<GuidanceList.Count)
         {
-            // kind 0 is MainPlot, and is also the default when neither the JSON nor
-            // OnAfterDeserialize set kind. Reaching one records the plot as seen and switches to
-            // highlighting.
-            if((int)GuidanceList[GuidanceNum].kind == 0)
+            // MainPlot is also the default when neither the JSON nor OnAfterDeserialize set kind.
+            // Reaching one records the plot as seen and switches to highlighting.
+            if(GuidanceList[GuidanceNum].kind == GuidanceKind.MainPlot)
             {
                 PlayerPrefs.SetString("MainPlot", "true");
                 MainScenesGuidance(GuidanceList[GuidanceNum].Content);
