@@ -69,7 +69,7 @@ public class CameraMoveOut : MonoBehaviour
     private float _shakeDuration;
     private float _currentZoom;
     // SmoothDamp's zoom velocity, kept between frames.
-    private float currentCameraSpeedXFactor;
+    private float _zoomVelocity;
     private Camera _camera;
 
     /// <summary>
@@ -174,7 +174,7 @@ public class CameraMoveOut : MonoBehaviour
     void MakeCameraPixelPerfect()
     {
         float t = Screen.height / ReferencePixelsPerUnit * 0.5f;
-        float u = (float)ReferenceVerticalResolution / ReferencePixelsPerUnit * 0.5f;
+        float u = ReferenceVerticalResolution / ReferencePixelsPerUnit * 0.5f;
        
         // Uses the largest whole-number pixel scale, at least 1. For example, height 1536 at 32
         // PPU gives t = 24 and u = 12, so the ratio is 2 and the size becomes 12.
@@ -254,16 +254,15 @@ public class CameraMoveOut : MonoBehaviour
         if (PixelPerfect)
             return;
 
-        float absSpeedX = Mathf.Abs(SpeedX);
         //调整命中相机变焦
 
         //计算摄像机的理想变焦值
         MinimumZoom = Mathf.Clamp(MinimumZoom, 5, MaximumZoom);
 
         //最后，根据所有这些，我们计算放大
-        _currentZoom = Mathf.SmoothDamp(_currentZoom, MinimumZoom, ref currentCameraSpeedXFactor, ZoomSpeed);
+        _currentZoom = Mathf.SmoothDamp(_currentZoom, MinimumZoom, ref _zoomVelocity, ZoomSpeed);
 
-        _camera.orthographicSize = (_currentZoom);
+        _camera.orthographicSize = _currentZoom;
     }
 
 

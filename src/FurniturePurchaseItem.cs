@@ -27,8 +27,7 @@ public class FurniturePurchaseItem : ISerializationCallbackReceiver
     public void OnAfterDeserialize()
     {
         // Enum.Parse throws when the text is not a Purchase name; matching is case-sensitive.
-        Purchase Acquire = (Purchase)System.Enum.Parse(typeof(Purchase), this.Acquire);
-        purchase = Acquire;
+        purchase = (Purchase)System.Enum.Parse(typeof(Purchase), this.Acquire);
     }
 
     public void OnBeforeSerialize()

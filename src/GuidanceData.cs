@@ -14,8 +14,7 @@ public class GuidanceData
     public void OnAfterDeserialize()
     {
         // Enum.Parse is case-sensitive and throws on unknown names.
-        GuidanceKind Kind = (GuidanceKind)System.Enum.Parse(typeof(GuidanceKind),this.GuidanceKind);   //将字符串类型转化为对应枚举的类型
-        this.kind = Kind;
+        this.kind = (GuidanceKind)System.Enum.Parse(typeof(GuidanceKind),this.GuidanceKind);   //将字符串类型转化为对应枚举的类型
 
     }
 }

@@ -142,11 +142,11 @@ public class HomeManager : MonoBehaviour
 
         string furnitureItemData = Resources.Load<TextAsset>("Config/FurnitureItemData").text;
         
-        FurniturePurchaseItems ben = (FurniturePurchaseItems)JsonUtility.FromJson(furnitureItemData, typeof(FurniturePurchaseItems));
-        for (int i = 0; i < ben.PurchaseItems.Count; i++)
+        FurniturePurchaseItems purchaseItems = (FurniturePurchaseItems)JsonUtility.FromJson(furnitureItemData, typeof(FurniturePurchaseItems));
+        for (int i = 0; i < purchaseItems.PurchaseItems.Count; i++)
         {
             // Add throws on a repeated furniture name, and also if this method runs twice.
-            PurchaseItem.Add(ben.PurchaseItems[i].furniture, ben.PurchaseItems[i]);
+            PurchaseItem.Add(purchaseItems.PurchaseItems[i].furniture, purchaseItems.PurchaseItems[i]);
         }
 
         
@@ -195,12 +195,12 @@ public class HomeManager : MonoBehaviour
     {
         // The layout JSON nests skeleton, then skins, then default, then slot, then attachment,
         // and each level is parsed again from text.
-        Dictionary<string, object> skeletonDic = (Dictionary<string, object>)JsonConvert.DeserializeObject(_data.ToString(), typeof(Dictionary<string, object>));
+        Dictionary<string, object> skeletonDic = (Dictionary<string, object>)JsonConvert.DeserializeObject(_data, typeof(Dictionary<string, object>));
         Dictionary<string, object> SkeletonData = (Dictionary<string, object>)JsonConvert.DeserializeObject(skeletonDic["skeleton"].ToString(), typeof(Dictionary<string, object>));
         if (SkeletonData.ContainsKey("images"))
         {
-            SkeletonData.TryGetValue("images", out object get);
-            imagePath = get.ToString();
+            SkeletonData.TryGetValue("images", out object images);
+            imagePath = images.ToString();
         }
 
         Dictionary<string, object> skinDic = (Dictionary<string, object>)JsonConvert.DeserializeObject(skeletonDic["skins"].ToString(), typeof(Dictionary<string, object>));
@@ -291,16 +291,16 @@ public class FurnitureItemData
     {
         skinName = name;     
         // float.Parse follows the current culture, so a comma-decimal locale can misread "1.5".
-        pos_x = (float)(data.ContainsKey("x") ? float.Parse(data["x"].ToString()) : 0);
-        pos_y = (float)(data.ContainsKey("y") ? float.Parse(data["y"].ToString()) : 0);
-        width = (float)(data.ContainsKey("width") ? float.Parse(data["width"].ToString()) : 0);
-        height = (float)(data.ContainsKey("height") ? float.Parse(data["height"].ToString()) : 0);
+        pos_x = data.ContainsKey("x") ? float.Parse(data["x"].ToString()) : 0;
+        pos_y = data.ContainsKey("y") ? float.Parse(data["y"].ToString()) : 0;
+        width = data.ContainsKey("width") ? float.Parse(data["width"].ToString()) : 0;
+        height = data.ContainsKey("height") ? float.Parse(data["height"].ToString()) : 0;
 
         orderLayer = layoutNum;
         // The value is cast straight to bool, so CanClick must be a JSON boolean.
         CanClick = (bool)(data.ContainsKey("CanClick") ? data["CanClick"] : false);
         // IsDefault means only that a CanClick key is present, whatever its value.
-        IsDefault = data.ContainsKey("CanClick") ? true : false;
+        IsDefault = data.ContainsKey("CanClick");
 
         Vector3 screenpos = new Vector3(pos_x, pos_y, 0);
         // x and y are treated as screen pixels and turned into world space with the home camera,

@@ -50,7 +50,7 @@ public class LevelConfigAssets : MonoBehaviour
     private void ParsingConfig(string content)
     {
         Dictionary<string, object> deserializeObject = JsonConvert
-        .DeserializeObject<Dictionary<string, object>>(content.ToString());
+        .DeserializeObject<Dictionary<string, object>>(content);
         // max_level_num must be present and hold an integer; otherwise the lookup or int.Parse
         // throws.
         maxLevelNum=int.Parse(deserializeObject["max_level_num"].ToString());

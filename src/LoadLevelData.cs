@@ -62,20 +62,18 @@ public class LoadLevelData : MonoBehaviour
         {
             Debug.Log("levelBundle == null ,net load failed ! -----------> start load loacl");
             localLevelUrl = "Levels/Level" + level.ToString();
-            string textContent;
-            string tempName = "Level" + level.ToString();
-            textContent = Resources.Load<TextAsset>(localLevelUrl + "/" + tempName).text;
+            string levelName = "Level" + level.ToString();
+            string textContent = Resources.Load<TextAsset>(localLevelUrl + "/" + levelName).text;
             ParsingContent(textContent);
         }
         else
         {
             Debug.Log("levelBundle ,load loacl ----------->");
-            string textContent;
-            string tempName = "Level" + level.ToString();
+            string levelName = "Level" + level.ToString();
             string levelBudleUrl = "Assets/Resources/Levels/Level" + level.ToString();
             // Assets inside the bundle are addressed by their full project path including the
             // extension.
-            textContent = levelBundle.LoadAsset<TextAsset>(levelBudleUrl + "/" + tempName + ".json").text;
+            string textContent = levelBundle.LoadAsset<TextAsset>(levelBudleUrl + "/" + levelName + ".json").text;
             ParsingContent(textContent);
         }
     }
@@ -87,9 +85,8 @@ public class LoadLevelData : MonoBehaviour
     {
         Debug.Log("-------------------当前为本地测试状态-------------------");
         localLevelUrl = "Levels/Level" + level.ToString();
-        string textContent;
-        string tempName = "Level" + level.ToString();
-        textContent = Resources.Load<TextAsset>(localLevelUrl + "/" + tempName).text;
+        string levelName = "Level" + level.ToString();
+        string textContent = Resources.Load<TextAsset>(localLevelUrl + "/" + levelName).text;
         ParsingContent(textContent);
     }
 
@@ -98,21 +95,21 @@ public class LoadLevelData : MonoBehaviour
     /// </summary>
     private void ParsingContent(string _data)
     {
-        var VectorData = JsonConvert.DeserializeObject<Dictionary<string, object>>(_data);//json解析
-        var _jsonArr = JsonConvert.DeserializeObject<Dictionary<string, object>>(VectorData["skins"].ToString());
-        var _imgVectorData = JsonConvert.DeserializeObject<Dictionary<string, object>>(_jsonArr["default"].ToString());
+        var skeletonDic = JsonConvert.DeserializeObject<Dictionary<string, object>>(_data);//json解析
+        var skinDic = JsonConvert.DeserializeObject<Dictionary<string, object>>(skeletonDic["skins"].ToString());
+        var defaultDic = JsonConvert.DeserializeObject<Dictionary<string, object>>(skinDic["default"].ToString());
         // Counts down from entry count plus eight, so the first entry gets count plus seven and
         // the last gets eight.
-        int num = _imgVectorData.Count + 8;
-        foreach (KeyValuePair<string, object> nameKeyValuePair in _imgVectorData)
+        int num = defaultDic.Count + 8;
+        foreach (KeyValuePair<string, object> nameKeyValuePair in defaultDic)
         {
             num--;
             string goName = nameKeyValuePair.Key;
-            var _itemData = JsonConvert.DeserializeObject<Dictionary<string, object>>(nameKeyValuePair.Value.ToString());
-            foreach (KeyValuePair<string, object> keyValuePair in _itemData)
+            var attachmentDic = JsonConvert.DeserializeObject<Dictionary<string, object>>(nameKeyValuePair.Value.ToString());
+            foreach (KeyValuePair<string, object> keyValuePair in attachmentDic)
             {
-                var _data2 = JsonConvert.DeserializeObject<Dictionary<string, object>>(keyValuePair.Value.ToString());
-                LevelItemData levelItemData = new LevelItemData(_data2, goName, num);
+                var attachment = JsonConvert.DeserializeObject<Dictionary<string, object>>(keyValuePair.Value.ToString());
+                LevelItemData levelItemData = new LevelItemData(attachment, goName, num);
 
                 // Add throws on a duplicate name, which happens if a piece has more than one
                 // entry.

@@ -96,7 +96,7 @@ public class LanaguageManager : MonoBehaviour
     /// </summary>
     private void ParsingContent(string _data)
     {
-        List<Dictionary<string, object>> results = JsonConvert.DeserializeObject<List<Dictionary<string, object>>>(_data.ToString());
+        List<Dictionary<string, object>> results = JsonConvert.DeserializeObject<List<Dictionary<string, object>>>(_data);
         // _listCount is set before the loop so waiters can compare the list's growth against the
         // final count.
         _listCount = results.Count;

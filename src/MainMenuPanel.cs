@@ -82,8 +82,6 @@ public class MainMenuPanel : BasePanel
 
     public void GiftPanelClick()
     {
-        GameObject Obj = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
-
         OnCloseButtonClick();
         UIManager.Instance.PushPanel(UIPanelType.Gift);
     }
