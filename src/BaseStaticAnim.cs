@@ -65,15 +65,15 @@ public static class BaseStaticAnim
     /// <summary>
     /// 围观物体
     /// </summary>
-    /// <param name="taeget"></param>
+    /// <param name="target"></param>
     /// <param name="Complete"></param>
-    public static void LookingThings(Transform taeget,UnityAction Complete)
+    public static void LookingThings(Transform target,UnityAction Complete)
     {
         Sequence sequence = DOTween.Sequence();
         // Resets the scale first so the pulse always runs 1 → 2 → 1, over 1.5 s in total.
-        taeget.localScale=Vector3.one;
-        sequence.Append(taeget.DOScale(Vector3.one*2f, 0.75f));
-        sequence.Append(taeget.DOScale(Vector3.one, 0.75f));
+        target.localScale=Vector3.one;
+        sequence.Append(target.DOScale(Vector3.one*2f, 0.75f));
+        sequence.Append(target.DOScale(Vector3.one, 0.75f));
         sequence.onComplete = () =>
         {
             Complete?.Invoke();

@@ -11,7 +11,7 @@ public class CFunc
     private static long tick = DateTime.Now.Ticks;
 
     // 根据Tike实例随机函数类new Random(tick),种子是随机的，不会出现相同情况
-    private static System.Random randomn = new System.Random(((int)(tick & 0xffffffffL) | (int)(tick >> 32)));
+    private static System.Random random = new System.Random(((int)(tick & 0xffffffffL) | (int)(tick >> 32)));
     /// <summary>
     /// 随机数
     /// </summary>
@@ -21,7 +21,7 @@ public class CFunc
     public static int myRandom(int min, int max)
     {
         // max is exclusive, so myRandom(1, 6) returns 1 to 5. It throws when min > max.
-        return randomn.Next(min, max);//用系统自带的Random.Next来取随机数
+        return random.Next(min, max);//用系统自带的Random.Next来取随机数
     }
     /// <summary>
     /// Object转换成string
@@ -203,7 +203,7 @@ public class CFunc
     /// 本地服务器获取唯一记录ID
     /// </summary>
     /// <returns></returns>
-    private static int iRDID2 = 0;
+    private static int iRecordID = 0;
     public static string GetRecordID()
     {
         string sRecordID = System.DateTime.Now.ToString("yyyyMMddHHmmss");
@@ -211,12 +211,12 @@ public class CFunc
 
         // The counter runs 1..991 and then restarts, giving a three-digit suffix. IDs repeat if
         // more than 991 are made in the same second.
-        if (iRDID2 > 990)
+        if (iRecordID > 990)
         {
-            iRDID2 = 0;
+            iRecordID = 0;
         }
-        iRDID2 = iRDID2 + 1;
-        _sRet = iRDID2.ToString("000");
+        iRecordID = iRecordID + 1;
+        _sRet = iRecordID.ToString("000");
 
         sRecordID += _sRet;
         return sRecordID;
@@ -442,13 +442,13 @@ public class CFunc
         string oAllowList = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789-_~.";
 
         StringBuilder sb = new StringBuilder();
-        string howTo = "";
+        string character = "";
         for (var i = 0; i < str.Length; i++)
         {
-            howTo = str[i].ToString();
-            if (oAllowList.Contains(howTo))
+            character = str[i].ToString();
+            if (oAllowList.Contains(character))
             {
-                sb.Append(howTo);
+                sb.Append(character);
             }
             else
             {
@@ -456,9 +456,9 @@ public class CFunc
                 // newline → "%0A", 'é' → "%C3%A9"; a surrogate pair is taken as one character.
                 if (char.IsHighSurrogate(str[i]) && i + 1 < str.Length)
                 {
-                    howTo = str.Substring(i++, 2);
+                    character = str.Substring(i++, 2);
                 }
-                foreach (byte b in Encoding.UTF8.GetBytes(howTo))
+                foreach (byte b in Encoding.UTF8.GetBytes(character))
                 {
                     sb.Append("%" + b.ToString("X2"));
                 }

@@ -58,9 +58,9 @@ public class CameraMove : MonoBehaviour
             SlidePos = Input.mousePosition;
             // Scales pixels to world units (100 px → 1 unit). The start point is reset each frame,
             // so only the per-frame delta is applied.
-            var temp = (SlidePos-StarPos)*0.01f;
+            var delta = (SlidePos-StarPos)*0.01f;
 
-            GetComponent<CameraMoveOut>().CameraMove(new Vector3 (temp.x, temp.y, 0));
+            GetComponent<CameraMoveOut>().CameraMove(new Vector3 (delta.x, delta.y, 0));
             StarPos = Input.mousePosition;
 
         }

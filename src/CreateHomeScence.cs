@@ -73,10 +73,10 @@ public class CreateHomeScence : YaSingleMono<CreateHomeScence>
         Vector3 boundSize = bounds.extents;
         // Camera bounds are the background shrunk by 1 unit on each side, with depth 5 each way.
         Vector3 extend = new Vector3(boundSize.x - 1, boundSize.y - 1, 5);
-        Bounds bounds1 = new Bounds();
-        bounds1.center = bounds.center;
-        bounds1.extents = extend;
-        SceneBounds.Instance._sceneBounds = bounds1;
+        Bounds cameraBounds = new Bounds();
+        cameraBounds.center = bounds.center;
+        cameraBounds.extents = extend;
+        SceneBounds.Instance._sceneBounds = cameraBounds;
         MainCamera.GetComponent<CameraMoveOut>().Initialization();
 
         InitTaskList();
@@ -86,7 +86,7 @@ public class CreateHomeScence : YaSingleMono<CreateHomeScence>
     public void InitTaskList()
     {
         int index = 0;
-        bool isDefalut = true;
+        bool allTasksFinished = true;
         foreach (var item in TaskManager.Instance.TaskList)
         {
             // At most two unfinished tasks are shown; the loop returns once two are found,
@@ -96,7 +96,7 @@ public class CreateHomeScence : YaSingleMono<CreateHomeScence>
                 if (bool.Parse(PlayerPrefs.GetString(item.Value.TaskName, "false")) == false)
                 {
                     index++;
-                    isDefalut = false;
+                    allTasksFinished = false;
                     // Stars appear staggered: the first after 0.6 s, the second after 1.2 s.
                     HomeObjectDic[item.Value.taskItemChange].GetComponent<FurnitureData>().StarShow(index * 0.6f, item.Value.ConsumeStarNum);
                     // TaskFurniture is reused in place; slots beyond the found count are dropped
@@ -117,7 +117,7 @@ public class CreateHomeScence : YaSingleMono<CreateHomeScence>
             }
         }
         // Only when every task is finished is the list emptied.
-        if (isDefalut)
+        if (allTasksFinished)
         {
             TaskFurniture.Clear();
         }
@@ -128,9 +128,9 @@ public class CreateHomeScence : YaSingleMono<CreateHomeScence>
     /// <summary>
     /// 解锁楼层
     /// </summary>
-    public void FloorUnlock(int lou)
+    public void FloorUnlock(int floor)
     {
-        PlayerPrefs.SetString(lou + "lou", "true");
+        PlayerPrefs.SetString(floor + "lou", "true");
         foreach (var item in HomeObjectDic)
         {
             item.Value.GetComponent<FurnitureData>().FloorUnlock();
@@ -162,12 +162,12 @@ public class CreateHomeScence : YaSingleMono<CreateHomeScence>
         Transform RubbishParent = transform.Find("Rubbish");
         for (int i = 0; i < RubbishParent.childCount; i++)
         {
-            GameObject Brooms = Instantiate(Broom, GameObject.Find("Broom").transform, false);
+            GameObject broom = Instantiate(Broom, GameObject.Find("Broom").transform, false);
             FurnitureItemData furnitureItem = RubbishParent.GetChild(i).GetComponent<FurnitureData>().furnitureItem;
-            Vector2 a = (Vector2)MainCamera.WorldToScreenPoint(furnitureItem.localPostion);
+            Vector2 screenPos = MainCamera.WorldToScreenPoint(furnitureItem.localPostion);
             // Screen position is shifted by half the screen size to become an anchored position
             // relative to the centre.
-            Brooms.GetComponent<RectTransform>().anchoredPosition = new Vector2(a.x - Screen.width / 2, a.y - Screen.height / 2);
+            broom.GetComponent<RectTransform>().anchoredPosition = new Vector2(screenPos.x - Screen.width / 2, screenPos.y - Screen.height / 2);
            
         }
         // All brooms share the "Broom" parent, which DesBroom destroys along with them after 3 s.
@@ -210,11 +210,11 @@ public class CreateHomeScence : YaSingleMono<CreateHomeScence>
     /// </summary>
     public void ReplaceFu(FurnitureData furnitureData)
     {
-        GameObject Brooms = Instantiate(Replace, GameObject.Find("Canvas").transform, false);
-        Brooms.name = "ReplaceAnimation";
-        Vector2 a = (Vector2)MainCamera.WorldToScreenPoint(furnitureData.furnitureItem.localPostion);
+        GameObject replaceAnimation = Instantiate(Replace, GameObject.Find("Canvas").transform, false);
+        replaceAnimation.name = "ReplaceAnimation";
+        Vector2 screenPos = MainCamera.WorldToScreenPoint(furnitureData.furnitureItem.localPostion);
         // Unlike SweepRooom this uses a fixed 1920x1280 reference size rather than Screen size.
-        Brooms.GetComponent<RectTransform>().anchoredPosition = new Vector2(a.x - 1920 / 2, a.y - 1280 / 2);
+        replaceAnimation.GetComponent<RectTransform>().anchoredPosition = new Vector2(screenPos.x - 1920 / 2, screenPos.y - 1280 / 2);
         Invoke("DesReplace", 2);
     }
 

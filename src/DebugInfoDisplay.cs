@@ -78,11 +78,11 @@ public abstract class DebugInfoDisplay : MonoBehaviour
         // Each instance gets its own window ID from a shared counter, so several displays can
         // coexist.
         _windowId = _count++;
-        StartCoroutine(FPS());
+        StartCoroutine(SampleLoop());
     }
 
     //按频率定时采样
-    IEnumerator FPS()
+    IEnumerator SampleLoop()
     {
         // Sampling runs for the object's lifetime; Sample is called before the first wait, on the
         // first frame.

@@ -94,8 +94,8 @@ public class FurnitureData : MonoBehaviour
     /// 设置当前的板件
     /// </summary>
     /// <param name="_sprite">需要设置的贴图</param>
-    /// <param name="b">是否播放动画</param>
-    public void SetFurniture(Sprite _sprite,bool b = true)
+    /// <param name="playAnimation">是否播放动画</param>
+    public void SetFurniture(Sprite _sprite,bool playAnimation = true)
     {
         // Skipped when the renderer has no sprite yet, so a blank prefab never gets a skin or a
         // saved name.
@@ -107,10 +107,10 @@ public class FurnitureData : MonoBehaviour
             // FurnitureList key for InitData to load it back.
             PlayerPrefs.SetString("furniture_" + defaultItemName, _sprite.name);
             PlayerPrefs.Save();
-            if (b)
+            if (playAnimation)
             {
-                FurnitureItemData furnitureItemDatas = HomeManager.Instance.GetFurnitureByName(_sprite.name);
-                if (furnitureItemDatas == null)
+                FurnitureItemData skinItem = HomeManager.Instance.GetFurnitureByName(_sprite.name);
+                if (skinItem == null)
                 {
                     Debug.LogError("Get Furniture By Name error !");
                 }
@@ -118,9 +118,9 @@ public class FurnitureData : MonoBehaviour
                 {
                     // Drops the item to the config y of the new skin, which becomes its rest height,
                     // then hides the copy child shown during the hold.
-                    BaseStaticAnim.FurnitureDown(this.transform, furnitureItemDatas.localPostion.y, null);
+                    BaseStaticAnim.FurnitureDown(this.transform, skinItem.localPostion.y, null);
                     this.transform.GetChild(0).gameObject.SetActive(false);
-                    initPos = furnitureItemDatas.localPostion.y;
+                    initPos = skinItem.localPostion.y;
                 }                
             }
         }
@@ -200,8 +200,8 @@ public class FurnitureData : MonoBehaviour
         PlayerPrefs.SetString("IsUnlock" + defaultItemName, "true");
         // Throws if defaultItemName has no replacement list; the first entry is used as the
         // unlocked skin.
-        List<string> replacemntString = HomeManager.Instance.replacementData[defaultItemName];
-        Sprite sprite = (Sprite)Resources.Load("RabbitHome/" + replacemntString[0], typeof(Sprite));
+        List<string> replacementNames = HomeManager.Instance.replacementData[defaultItemName];
+        Sprite sprite = (Sprite)Resources.Load("RabbitHome/" + replacementNames[0], typeof(Sprite));
         PlayerPrefs.SetString("Unlock_"+sprite.name, "true");
         SetFurniture(sprite,true);
         IsUnlock = true;

@@ -74,9 +74,9 @@ public class GameViewController : MonoBehaviour
             {
                 scollViewList.Add(centerList[i]);
             }
-            GameObject SaveValue = Instantiate(ScrapPrefab, ScrapParents, false);
-            SaveValue.name = centerList[i].Name;
-            SaveValue.GetComponent<ScrapItem>().InitData(centerList[i]);
+            GameObject scrap = Instantiate(ScrapPrefab, ScrapParents, false);
+            scrap.name = centerList[i].Name;
+            scrap.GetComponent<ScrapItem>().InitData(centerList[i]);
         }
 
         topController.InitData(scollViewList);
@@ -101,10 +101,10 @@ public class GameViewController : MonoBehaviour
         {
             // Blocks further taps until the miss marker is removed one second later.
             IsClick = true;
-            GameObject cloneValue = Instantiate(ClickFailed, transform, false);
-            cloneValue.GetComponent<RectTransform>().anchoredPosition =
+            GameObject failedMark = Instantiate(ClickFailed, transform, false);
+            failedMark.GetComponent<RectTransform>().anchoredPosition =
                 Input.mousePosition - new Vector3(Screen.width / 2, Screen.height / 2);
-            StartCoroutine(CloseGameObj(cloneValue));
+            StartCoroutine(CloseGameObj(failedMark));
         }
     }
 

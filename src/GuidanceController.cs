@@ -34,9 +34,9 @@ public class GuidanceController : MonoBehaviour
     /// <summary>
     /// 聚焦指定目标
     /// </summary>
-    /// <param name="vector"></param>
+    /// <param name="target"></param>
     /// <param name="content"></param>
-    public void ApertureGuidance(RectTransform vector, string content)
+    public void ApertureGuidance(RectTransform target, string content)
     {
         // An empty text hides Dialogue; the next call with text shows it again.
         transform.Find("Dialogue").gameObject.SetActive(content != "");
@@ -45,8 +45,8 @@ public class GuidanceController : MonoBehaviour
         focusLocal = true;
         gameObject.SetActive(true);
         GuidanceText.text = content;
-        ReplaceUipos(ref Aperture, vector);
-        Finger.position = vector.position;
+        ReplaceUipos(ref Aperture, target);
+        Finger.position = target.position;
         // Killing first prevents repeated calls from stacking infinite scale tweens on the finger.
         Finger.transform.DOKill(false);
         // The scale is reset so each restart loops from 0.9, not from where the killed tween
@@ -56,7 +56,7 @@ public class GuidanceController : MonoBehaviour
         //遍历提示点击的UI动画
         for (int i = 0; i < Click.Length; i++)
         {
-            ReplaceUipos(ref Click[i],vector);
+            ReplaceUipos(ref Click[i],target);
             Click[i].transform.DOKill(false);
             Click[i].GetComponent<Image>().DOKill(false);
 
@@ -66,7 +66,7 @@ public class GuidanceController : MonoBehaviour
             // With 1.2 s loops and 0.6·i s delays, rings start at 0, 0.6 and 1.2 s, keeping
             // neighbours half a cycle apart. Target scale is relative to the target's own
             // localScale.
-            Click[i].transform.DOScale(vector.transform.localScale * 1.3f, 1.2f).SetDelay(0.6f*i).SetLoops(-1);//不同的UI延迟时间不同
+            Click[i].transform.DOScale(target.transform.localScale * 1.3f, 1.2f).SetDelay(0.6f*i).SetLoops(-1);//不同的UI延迟时间不同
             Click[i].GetComponent<Image>().DOColor(new Color(1, 1, 1, 0.1f), 1.2f).SetDelay(0.6f*i).SetLoops(-1);
         }
        
@@ -74,15 +74,15 @@ public class GuidanceController : MonoBehaviour
     /// <summary>
     /// 构造UI
     /// </summary>
-    /// <param name="quondam"></param>
+    /// <param name="ui"></param>
     /// <param name="rect"></param>
-    public void ReplaceUipos(ref RectTransform quondam, RectTransform rect)
+    public void ReplaceUipos(ref RectTransform ui, RectTransform rect)
     {
         // Pivot is copied before position so that the world position lands on the target's pivot
         // point. Anchors are not copied.
-        quondam.localScale=rect.localScale;
-        quondam.sizeDelta=rect.sizeDelta;
-        quondam.pivot=rect.pivot;
-        quondam.position = rect.position;
+        ui.localScale=rect.localScale;
+        ui.sizeDelta=rect.sizeDelta;
+        ui.pivot=rect.pivot;
+        ui.position = rect.position;
     }
 }

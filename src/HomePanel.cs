@@ -68,19 +68,19 @@ public class HomePanel : BasePanel, IRewardHandler
             var imagename = HomeManager.Instance.replacementData[furniture.defaultItemName];
             for (int i = 0; i < imagename.Count; i++)
             {
-                var Instancbutton = Instantiate(FurnitureReplaceView, FurnitureReplace);
+                var optionButton = Instantiate(FurnitureReplaceView, FurnitureReplace);
                 var sprite = Resources.Load(HomeManager.Instance.imagePath + imagename[i], typeof(Sprite)) as Sprite;
 
-                Instancbutton.GetComponent<FurnitureReplace>().InitSprite(sprite);
-                Instancbutton.GetComponent<Button>().onClick.AddListener(ReplacingFurnitureTime);
+                optionButton.GetComponent<FurnitureReplace>().InitSprite(sprite);
+                optionButton.GetComponent<Button>().onClick.AddListener(ReplacingFurnitureTime);
                 // The saved style is matched by sprite name, so renaming a sprite asset loses the
                 // player's choice.
-                var IsUse = PlayerPrefs.GetString("furniture_" + furniture.defaultItemName);
+                var savedSkin = PlayerPrefs.GetString("furniture_" + furniture.defaultItemName);
 
-                if (IsUse == sprite.name)
+                if (savedSkin == sprite.name)
                 {
-                    UseImage = Instancbutton.GetComponent<FurnitureReplace>().IsUse();
-                    furnitureReplace = Instancbutton.GetComponent<FurnitureReplace>();
+                    UseImage = optionButton.GetComponent<FurnitureReplace>().IsUse();
+                    furnitureReplace = optionButton.GetComponent<FurnitureReplace>();
                 }
 
                 // Unlock flags are stored as the strings "true"/"false" and read with bool.Parse,
@@ -88,7 +88,7 @@ public class HomePanel : BasePanel, IRewardHandler
                 if (!bool.Parse(PlayerPrefs.GetString("Unlock_" + sprite.name, "false")))
                 {
                     // Every locked style shows the same price of 200.
-                    Instancbutton.GetComponent<FurnitureReplace>().SetPurchase(200);
+                    optionButton.GetComponent<FurnitureReplace>().SetPurchase(200);
                 }
 
 
@@ -195,12 +195,12 @@ public class HomePanel : BasePanel, IRewardHandler
     {
         // The clicked button is read from the event system rather than passed in, because all
         // option buttons share this one listener.
-        GameObject Obj = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+        GameObject selected = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
 
-        furnitureReplace = Obj.GetComponent<FurnitureReplace>();
+        furnitureReplace = selected.GetComponent<FurnitureReplace>();
 
         // OnClicktimage updates UseImage by ref so the in-use marker moves to the clicked option.
-        furniture.SetFurniture(Obj.GetComponent<FurnitureReplace>().OnClicktimage(ref UseImage),false);
+        furniture.SetFurniture(selected.GetComponent<FurnitureReplace>().OnClicktimage(ref UseImage),false);
         furniture.OnPointClick();
     }
 

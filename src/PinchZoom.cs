@@ -14,7 +14,7 @@ public class PinchZoom : MonoBehaviour
     private Vector2 _start1, _start2, _startMid;
     private Vector2 _touchScale;
     private Vector2 _touchPos;
-    private Vector2 _startMouse,pp3,pp4;
+    private Vector2 _startMouse,lastPos1,lastPos2;
     private float _touchLength;
     Vector2 aPos1;
     Vector2 aPos2;
@@ -23,13 +23,13 @@ public class PinchZoom : MonoBehaviour
     private float _pressTime;
     private int _priorInputCount = 0;
 
-    RectTransform _t;
+    RectTransform _rect;
     void Start()
     {
-        _t = (RectTransform)transform;
-        Canvas can = GetComponentInParent<Canvas>();
+        _rect = (RectTransform)transform;
+        Canvas canvas = GetComponentInParent<Canvas>();
         Application.targetFrameRate = 60;
-        Debug.Log(can.worldCamera.name);
+        Debug.Log(canvas.worldCamera.name);
     }
     void Update()
     {
@@ -50,52 +50,52 @@ public class PinchZoom : MonoBehaviour
         {
             Vector2 pos1 = Input.GetTouch(0).position;
             Vector2 pos2 = Input.GetTouch(1).position;
-            _start1 = ScreenToAnchorPosition(pos1, _t);
-            _start2 = ScreenToAnchorPosition(pos2, _t);
+            _start1 = ScreenToAnchorPosition(pos1, _rect);
+            _start2 = ScreenToAnchorPosition(pos2, _rect);
             // A new pinch gesture records base scale and finger spacing; later frames scale
             // relative to these.
             if (_priorInputCount != 2)
             {
-                _touchScale = _t.localScale;
-                _touchPos = _t.anchoredPosition;
+                _touchScale = _rect.localScale;
+                _touchPos = _rect.anchoredPosition;
                 _touchLength = Vector2.Distance(pos1, pos2);
             }
             Vector2 midPoint = new Vector2((_start1.x + _start2.x) / 2, (_start1.y + _start2.y) / 2);
 
             // 计算两根手指的距离
-            float touchLength = Vector2.Distance(pos1, pos2) * _touchScale.x / _touchLength;
-            touchLength = Mathf.Clamp(touchLength, MinScale, MaxScale);
-            _t.localScale = new Vector3(touchLength, touchLength, 1);
+            float scale = Vector2.Distance(pos1, pos2) * _touchScale.x / _touchLength;
+            scale = Mathf.Clamp(scale, MinScale, MaxScale);
+            _rect.localScale = new Vector3(scale, scale, 1);
             
             //移动物体的位置
-            Vector2 pp1 = ScreenToAnchorPosition(Input.GetTouch(0).position, _t);
-            Vector2 pp2 = ScreenToAnchorPosition(Input.GetTouch( 1).position, _t);
-            Vector2 newMiddlePos = new Vector2((pp1.x + pp2.x) / 2, (pp1.y + pp2.y) / 2);
+            Vector2 scaledPos1 = ScreenToAnchorPosition(Input.GetTouch(0).position, _rect);
+            Vector2 scaledPos2 = ScreenToAnchorPosition(Input.GetTouch( 1).position, _rect);
+            Vector2 newMiddlePos = new Vector2((scaledPos1.x + scaledPos2.x) / 2, (scaledPos1.y + scaledPos2.y) / 2);
             // Keeps the point between the fingers fixed while scale changes.
-            _t.anchoredPosition += (newMiddlePos - midPoint) * touchLength;
+            _rect.anchoredPosition += (newMiddlePos - midPoint) * scale;
 
             // On continued gestures, also pans by how far the finger midpoint moved in parent
             // space since last frame.
             if (_priorInputCount == 2)
             {
-                Vector2 pp5 = ScreenToAnchorPosition(pos1, _t.parent.transform as RectTransform);
-                Vector2 pp6 = ScreenToAnchorPosition(pos2, _t.parent.transform as RectTransform);
-                Vector2 newMiddlePos2 = new Vector2((pp5.x + pp6.x) / 2, (pp5.y + pp6.y) / 2);
-                Vector2 middlePos2 = new Vector2((pp3.x + pp4.x) / 2, (pp3.y + pp4.y) / 2);
+                Vector2 parentPos1 = ScreenToAnchorPosition(pos1, _rect.parent.transform as RectTransform);
+                Vector2 parentPos2 = ScreenToAnchorPosition(pos2, _rect.parent.transform as RectTransform);
+                Vector2 newMiddlePos2 = new Vector2((parentPos1.x + parentPos2.x) / 2, (parentPos1.y + parentPos2.y) / 2);
+                Vector2 middlePos2 = new Vector2((lastPos1.x + lastPos2.x) / 2, (lastPos1.y + lastPos2.y) / 2);
 
-                _t.anchoredPosition += newMiddlePos2 - middlePos2; 
+                _rect.anchoredPosition += newMiddlePos2 - middlePos2; 
             }
 
-            pp3 = ScreenToAnchorPosition(pos1, _t.parent.transform as RectTransform);
-            pp4 = ScreenToAnchorPosition(pos2, _t.parent.transform as RectTransform);
+            lastPos1 = ScreenToAnchorPosition(pos1, _rect.parent.transform as RectTransform);
+            lastPos2 = ScreenToAnchorPosition(pos2, _rect.parent.transform as RectTransform);
         }
         // Recorded every frame, so lifting one finger makes the next pinch a new gesture.
         _priorInputCount = Input.touchCount;
     }
     Vector2 ScreenToAnchorPosition(Vector2 pos, RectTransform rT)
     {
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(rT, pos, Camera.main, out Vector2 a);
-        return a;
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(rT, pos, Camera.main, out Vector2 localPoint);
+        return localPoint;
     }
 
 }

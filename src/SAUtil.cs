@@ -80,15 +80,15 @@ public class SAUtil
             yield break;
         }
 
-        using var requet = UnityWebRequestTexture.GetTexture(url);
-        yield return requet.SendWebRequest();
-        if (requet.isNetworkError || requet.isHttpError)
+        using var request = UnityWebRequestTexture.GetTexture(url);
+        yield return request.SendWebRequest();
+        if (request.isNetworkError || request.isHttpError)
         {
             Debug.Log("RequestTexture Error");
         }
         else
         {
-            var tex2d = DownloadHandlerTexture.GetContent(requet);
+            var tex2d = DownloadHandlerTexture.GetContent(request);
             thumbnail.texture = tex2d;
             // Only urls beginning with "http", in any letter case, are written to disk. Other urls
             // are loaded again on every call.
@@ -130,16 +130,16 @@ public class SAUtil
             yield break;
         }
 
-        using var requet = UnityWebRequestTexture.GetTexture(url);
-        yield return requet.SendWebRequest();
-        if (requet.isNetworkError || requet.isHttpError)
+        using var request = UnityWebRequestTexture.GetTexture(url);
+        yield return request.SendWebRequest();
+        if (request.isNetworkError || request.isHttpError)
         {
             complete?.Invoke();
             Debug.Log("RequestTexture Error");
         }
         else
         {
-            var tex2d = DownloadHandlerTexture.GetContent(requet);
+            var tex2d = DownloadHandlerTexture.GetContent(request);
 
             var newSprite = Sprite.Create(tex2d, new Rect(0.0f, 0.0f, tex2d.width, tex2d.height), Vector2.zero);
             if (sprite != null)
@@ -175,8 +175,8 @@ public class SAUtil
     /// </summary>
     public static int DaysToTargetDate(string targetDate)
     {
-        var DataTime = (DateTime.Parse(targetDate));
-        return (DateTime.Now.Date - DataTime.Date).Days;
+        var date = DateTime.Parse(targetDate);
+        return (DateTime.Now.Date - date.Date).Days;
     }
 
 
@@ -326,13 +326,13 @@ public class SAUtil
             .onComplete = () => { Complete?.Invoke(); };
     }
     /// <summary>
-    /// Cubic version: thou1 and thou2 are the two control points between startPos0 and endPos.
+    /// Cubic version: control1 and control2 are the two control points between startPos0 and endPos.
     /// </summary>
-    public static void doBezier3MoveFlyStar(Transform trans, Vector3 startPos0, Vector3 thou1, Vector3 thou2, Vector3 endPos, float duration, int pointCount, Ease ease = Ease.OutCubic, UnityAction Complete = null)
+    public static void doBezier3MoveFlyStar(Transform trans, Vector3 startPos0, Vector3 control1, Vector3 control2, Vector3 endPos, float duration, int pointCount, Ease ease = Ease.OutCubic, UnityAction Complete = null)
     {
         trans.DOKill();
         trans.position = startPos0;
-        Vector3[] path = Bezier3Path(startPos0,thou1, thou2, endPos, pointCount);
+        Vector3[] path = Bezier3Path(startPos0,control1, control2, endPos, pointCount);
         Vector3 rotateto = new Vector3(0, 0, 0);
         DOTween.Sequence()
             .Append(trans.DOPath(path, duration).SetEase(ease))
@@ -357,7 +357,7 @@ public class SAUtil
         Vector3[] path = new Vector3[pointCount];
         for (int i = 1; i <= pointCount; i++)
         {
-            float t = (float)i / (float)pointCount;
+            float t = (float)i / pointCount;
             path[i - 1] = BezierMath.Bezier_3(startPos, control1Pos, control2Pos, endPos, t);
         }
 
@@ -378,7 +378,7 @@ public class SAUtil
         Vector3[] path = new Vector3[pointCount];
         for (int i = 1; i <= pointCount; i++)
         {
-            float t = (float)i / (float)pointCount;
+            float t = (float)i / pointCount;
             path[i - 1] = BezierMath.Bezier_2(startPos, controlPos, endPos, t);
         }
 

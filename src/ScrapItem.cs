@@ -83,12 +83,12 @@ public class ScrapItem : MonoBehaviour
     //找到自己，并飞向头部UI。
     private void FindSelfAnim()
     {
-        GameObject someObj = TopUIController.instance.GetSomeObj(levelItem);
-        if (someObj != null)
+        GameObject topScrapObj = TopUIController.instance.GetTopScrapObj(levelItem);
+        if (topScrapObj != null)
         {
             // Unlocked at once so the piece cannot be claimed twice while the flight animation
             // runs.
-            someObj.GetComponent<TopScrapItem>().Unlock = true;
+            topScrapObj.GetComponent<TopScrapItem>().Unlock = true;
             BaseStaticAnim.LookingThings(transform,
             () =>
             {
@@ -101,13 +101,13 @@ public class ScrapItem : MonoBehaviour
                 TopUIController.instance.ChangeListViewIndex(levelItem,
                 () =>
                 {
-                    transform.DOMove(someObj.GetComponent<TopScrapItem>().itemImage.transform.position, 0.75f).OnComplete(() =>
+                    transform.DOMove(topScrapObj.GetComponent<TopScrapItem>().itemImage.transform.position, 0.75f).OnComplete(() =>
                     {
                         TopUIController.instance.OpenGameimage();
                         // Hidden only after reaching the top bar, then the top item marks itself
                         // found.
                         transform.gameObject.SetActive(false);
-                        someObj.GetComponent<TopScrapItem>().FindComplete();
+                        topScrapObj.GetComponent<TopScrapItem>().FindComplete();
                         TopUIController.instance.SuccessFindOne();
                     });
                 });

@@ -187,20 +187,20 @@ public class SettingUI : MonoBehaviour
     }
     #endregion
     private void refreshBtnUI(int index) {
-        bool flag = false;
+        bool isOff = false;
         if (index == 0)
         {
             // When the setting is off the button fill is cleared and child 0 is shown as the off
             // marker.
-            flag = !SoundController.Instance.IsMusic;
-            moveObj[index].GetComponent<Image>().fillAmount = flag ? 0 : 1;
-            moveObj[index].GetChild(0).gameObject.SetActive(flag);
+            isOff = !SoundController.Instance.IsMusic;
+            moveObj[index].GetComponent<Image>().fillAmount = isOff ? 0 : 1;
+            moveObj[index].GetChild(0).gameObject.SetActive(isOff);
         }
         else if (index == 1) 
         {
-            flag = !SoundController.Instance.IsSoundEffect;
-            moveObj[index].GetComponent<Image>().fillAmount = flag ? 0 : 1;
-			moveObj[index].GetChild(0).gameObject.SetActive(flag);
+            isOff = !SoundController.Instance.IsSoundEffect;
+            moveObj[index].GetComponent<Image>().fillAmount = isOff ? 0 : 1;
+			moveObj[index].GetChild(0).gameObject.SetActive(isOff);
 		}
     }
 }

@@ -13,19 +13,19 @@ public class TopScrapItem : MonoBehaviour
 	public void InitItem(LevelItemData _itemData)
 	{
         ItemData = _itemData;
-        Sprite k = null;
+        Sprite sprite = null;
         // A loaded bundle takes priority; its asset path needs the full project path and the .png
         // extension, while Resources.Load uses a path relative to Resources with no extension.
         if (LoadLevelData.instance.levelBundle != null)
         {
             string assetName = "Assets/Resources/Levels/Level" + LoadLevelData.instance.currentLevel.ToString();
-            k = LoadLevelData.instance.levelBundle.LoadAsset<Sprite>(assetName + "/" + ItemData.Name + ".png");
+            sprite = LoadLevelData.instance.levelBundle.LoadAsset<Sprite>(assetName + "/" + ItemData.Name + ".png");
         }
         else {
-            k = Resources.Load("Levels/Level" + LoadLevelData.instance.currentLevel.ToString() + "/" + ItemData.Name, typeof(Sprite)) as Sprite;
+            sprite = Resources.Load("Levels/Level" + LoadLevelData.instance.currentLevel.ToString() + "/" + ItemData.Name, typeof(Sprite)) as Sprite;
         }
-        // If neither source has the sprite, k stays null and the image is cleared.
-        itemImage.sprite = k;
+        // If neither source has it, sprite stays null and the image is cleared.
+        itemImage.sprite = sprite;
         itemImage.SetNativeSize();
 	}
 

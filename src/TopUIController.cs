@@ -53,7 +53,7 @@ public class TopUIController : MonoBehaviour, IRewardHandler
     //过关金币图标
     public RectTransform coinImageRect;
     public bool startTextAnim;
-    UnityAction unityAction;
+    UnityAction refreshComplete;
     float AddTime;
     public int newStarNum;
     public int oldStarNum;
@@ -208,7 +208,7 @@ public class TopUIController : MonoBehaviour, IRewardHandler
 
     public void RefreshUI(int starAddNum, int coinAddNum, UnityAction Complete = null)
     {
-        unityAction = Complete;
+        refreshComplete = Complete;
 
         // Starting values are read back from the displayed text, so the counters must hold plain
         // integers set by InitStarsUI.
@@ -262,7 +262,7 @@ public class TopUIController : MonoBehaviour, IRewardHandler
                 // animation stops.
                 if (newCoinNum <= oldCoinNum && newStarNum <= oldStarNum)
                 {
-                    unityAction?.Invoke();
+                    refreshComplete?.Invoke();
                     startTextAnim = false;
                 }
             }
@@ -274,14 +274,14 @@ public class TopUIController : MonoBehaviour, IRewardHandler
     /// </summary>
     public void GameGetDiamond(Vector3 vector)
     {
-        GameObject GDiamondPre = Instantiate(DiamondPre, transform.parent.parent, false);
-        SAUtil.doBezierMoveFlyStar(GDiamondPre.transform, vector,vector,  DiamondEnd.position, 1.2f, 2, Ease.OutCubic, () => {
-            SAUtil.DoScale(GDiamondPre.transform, Vector3.zero, 0.25f, () => {
+        GameObject diamond = Instantiate(DiamondPre, transform.parent.parent, false);
+        SAUtil.doBezierMoveFlyStar(diamond.transform, vector,vector,  DiamondEnd.position, 1.2f, 2, Ease.OutCubic, () => {
+            SAUtil.DoScale(diamond.transform, Vector3.zero, 0.25f, () => {
                 // The diamond reward is 1 to 3, since Random.Range with ints excludes the upper
                 // bound.
                 HomeManager.Instance.SetDianmond(UnityEngine.Random.Range(1, 4));
                 InitStarsUI();
-                Destroy(GDiamondPre);
+                Destroy(diamond);
             });
         });
     }
@@ -291,7 +291,7 @@ public class TopUIController : MonoBehaviour, IRewardHandler
     }
 
 
-    public GameObject GetSomeObj(LevelItemData findItem)
+    public GameObject GetTopScrapObj(LevelItemData findItem)
     {
         foreach (GameObject item in topScrapListObj)
         {
