@@ -25,7 +25,7 @@ public class ClickParticle : MonoBehaviour
                 // ScreenToWorldPoint needs a depth. Using 10 puts the point ten units in front of
                 // the camera, and z is then flattened to 0 so the particle sits on the 2D plane.
                 clickPos.z = 10;
-                var worldPos = YaSingleMono<CreateHomeScence>.Instance.MainCamera.ScreenToWorldPoint(clickPos);
+                var worldPos = CreateHomeScence.Instance.MainCamera.ScreenToWorldPoint(clickPos);
                 worldPos.z = 0;
                 newParticle.transform.position = worldPos;
             }

@@ -83,7 +83,7 @@ public class FurnitureUnlockPanel : BasePanel
         SAUtil.WindowScaleShow(this.transform.GetChild(0), 0.35f);
         // The task is looked up by the furniture's default item name; the award texts below depend
         // on it.
-        TaskItem = YaSingleMono<CreateHomeScence>.Instance.FurniturenameToTask(furniture.defaultItemName);
+        TaskItem = CreateHomeScence.Instance.FurniturenameToTask(furniture.defaultItemName);
         Award_exp.text = $"经验+{TaskItem.Experience.ToString()}";
         Award_gold.text = $"金币+{TaskItem.Gold.ToString()}";
         FurnitureName.text = $"{TaskItem.Furniture}";

@@ -92,7 +92,7 @@ public class GameData
                 {
                     plainText += _bigDelimiter;
                 }
-                plainText += "1|#|" + pair.Key + _smallDelimiter + pair.Value.ToString();
+                plainText += "1" + _smallDelimiter + pair.Key + _smallDelimiter + pair.Value.ToString();
             }
         }
 
@@ -105,7 +105,7 @@ public class GameData
                 {
                     plainText += _bigDelimiter;
                 }
-                plainText += "2|#|" + pair.Key + _smallDelimiter + pair.Value;
+                plainText += "2" + _smallDelimiter + pair.Key + _smallDelimiter + pair.Value;
             }
         }
 

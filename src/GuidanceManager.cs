@@ -144,7 +144,7 @@ public class GuidanceManager : MonoBehaviour
  
         // Once every target has been shown, the key is saved, so GameGuide never starts this
         // again.
-        if(GameNum >= YaSingleMono<GameGuidance>.Instance.guidance.Length)
+        if(GameNum >= GameGuidance.Instance.guidance.Length)
         {
             GuidanceController.gameObject.SetActive(false);
             PlayerPrefs.SetString("GameGuidance","true");
@@ -154,7 +154,7 @@ public class GuidanceManager : MonoBehaviour
         TopUIController.instance.pinchZoom.Isopen = true;
         TopUIController.instance.fingerTouch.Isopen = true;
         // With n targets, GuidanceList needs at least 2+n entries or this index throws.
-        GuidanceController.ApertureGuidance(YaSingleMono<GameGuidance>.Instance.guidance[GameNum],GuidanceList[GuidanceNum].Content);
+        GuidanceController.ApertureGuidance(GameGuidance.Instance.guidance[GameNum],GuidanceList[GuidanceNum].Content);
         GameNum++;
         GuidanceNum++;
     }

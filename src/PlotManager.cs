@@ -67,7 +67,7 @@ public class PlotManager : MonoBehaviour
 
     public void Sweep()
     {
-        YaSingleMono<CreateHomeScence>.Instance.SweepRooom();
+        CreateHomeScence.Instance.SweepRooom();
         // Invoked by method name, so renaming Letter breaks this silently.
         Invoke("Letter", 3);
 

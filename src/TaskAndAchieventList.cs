@@ -15,10 +15,10 @@ public class TaskAndAchieventList : MonoBehaviour
     /// </summary>
     public void InitTaskList()
     {
-        for (int i = 0; i < YaSingleMono<CreateHomeScence>.Instance.TaskFurniture.Count; i++)
+        for (int i = 0; i < CreateHomeScence.Instance.TaskFurniture.Count; i++)
         {
             GameObject gameObject=Instantiate(Prefab, List);
-            gameObject.GetComponent<TaskItem>().InitTaskItem(YaSingleMono<CreateHomeScence>.Instance.TaskFurniture[i]);
+            gameObject.GetComponent<TaskItem>().InitTaskItem(CreateHomeScence.Instance.TaskFurniture[i]);
         }
     }
     public void InitAchievement()
