@@ -232,14 +232,7 @@ public class CameraMoveOut : MonoBehaviour
         }
         newCameraPosition += shake;
 
-        if (_camera.orthographic)
-        {
-            transform.position = newCameraPosition;
-        }
-        else
-        {
-            transform.position = newCameraPosition;
-        }
+        transform.position = newCameraPosition;
 
         // Stored after moving, so the next frame's look-ahead compares target positions across
         // exactly one frame.

@@ -11,7 +11,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
-        public bool orthographic = true;
         public float aspect => (float)Screen.width / Screen.height;
 
         /// <summary>The active camera tagged MainCamera.</summary>
