@@ -360,7 +360,6 @@ public class CFunc
             // Overwrites any existing file and writes UTF-8.
             using var sw = new StreamWriter(path);
             sw.Write(data);
-            sw.Close();
         }
         catch (Exception ex)
         {
@@ -395,7 +394,6 @@ public class CFunc
             {
                 using var sr = new StreamReader(path);
                 var data = sr.ReadToEnd();
-                sr.Close();
                 return data;
             }
             catch

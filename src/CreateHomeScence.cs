@@ -86,17 +86,15 @@ public class CreateHomeScence : YaSingleMono<CreateHomeScence>
     public void InitTaskList()
     {
         int index = 0;
-        bool allTasksFinished = true;
         foreach (var item in TaskManager.Instance.TaskList)
         {
             // At most two unfinished tasks are shown; the loop returns once two are found,
-            // skipping the clear below.
+            // skipping the trim below.
             if (index < 2)
             {
                 if (bool.Parse(PlayerPrefs.GetString(item.Value.TaskName, "false")) == false)
                 {
                     index++;
-                    allTasksFinished = false;
                     // Stars appear staggered: the first after 0.6 s, the second after 1.2 s.
                     HomeObjectDic[item.Value.taskItemChange].GetComponent<FurnitureData>().StarShow(index * 0.6f, item.Value.ConsumeStarNum);
                     // TaskFurniture is reused in place; slots beyond the found count are dropped
@@ -116,12 +114,8 @@ public class CreateHomeScence : YaSingleMono<CreateHomeScence>
                 return;
             }
         }
-        // Only when every task is finished is the list emptied.
-        if (allTasksFinished)
-        {
-            TaskFurniture.Clear();
-        }
-        // Slots past the unfinished tasks found are dropped, so no finished task stays listed.
+        // Slots past the unfinished tasks found are dropped, so no finished task stays listed;
+        // with every task finished the list is emptied.
         TaskFurniture.RemoveRange(index, TaskFurniture.Count - index);
     }
 
